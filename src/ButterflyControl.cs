@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class ButterflyControl : MonoBehaviour
+{
+    Animator anim;
+    public GameObject trigger;
+    public GameObject Child;
+
+    public int Bee_ID;
+
+    void Start ()
+    {
+        
+    }
+	
+	// Update is called once per frame
+	void Update ()
+    {
+	    if (!trigger.activeInHierarchy && !anim.enabled)
+        {
+            StartAnimation();
+        }
+	}
+
+    void StartAnimation()
+    {
+        anim.enabled = true;
+        Invoke("StartFollowPlayer", 3f);
+    }
+
+    void StartFollowPlayer()
+    {
+        anim.SetBool("Slow", true);
+    }
+}
