@@ -1,0 +1,161 @@
+/*
+ * A level scene (build index 1-80) from its layout in the levels file: the fields in
+ * LevelContainer, the start point, the player, camera rig and light, the star condition, step
+ * counter, level text, in-game GUI, object pool and the in-level menu with its finished panel.
+ * Letters: . nothing, # plain field, S start, F final cube, X obstacle, E deadly wall; the other
+ * letters are built by Cubes.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public class LevelContext
+    {
+        public Level Level;
+        public Transform Container;
+        public readonly List<GameObject> Portals = new List<GameObject>();
+        public readonly List<GameObject> Gates = new List<GameObject>();
+    }
+
+    public static class LevelScene
+    {
+        public static void Build(int number)
+        {
+            Board.Letters.Clear();
+            LevelContext ctx = new LevelContext { Level = App.Levels.For(number) };
+            GameObject container = Kit.Obj("LevelContainer");
+            container.AddComponent<HardcoreLevelMod>();
+            ctx.Container = container.transform;
+            Vector3 start = Vector3.zero;
+            List<string> rows = ctx.Level.Rows;
+            for (int row = 0; row < rows.Count; row++)
+                for (int x = 0; x < rows[row].Length; x++)
+                {
+                    int z = rows.Count - 1 - row;
+                    char c = rows[row][x];
+                    if (c == 'S') start = new Vector3(x, 0, z);
+                    AddField(ctx, c, x, z);
+                }
+            Cubes.Finish(ctx);
+
+            GameObject startPoint = Kit.Obj("StartPoint", container.transform, start + Vector3.up);
+            startPoint.AddComponent<MeshRenderer>();
+            startPoint.AddComponent<StartPointControl>();
+
+            GameObject player = Common.Player(new Vector3(start.x, 0.9f, start.z));
+            Common.CameraRig(ctx.Level.Colour, player);
+            Common.Light();
+
+            StarConditionControl stars = Kit.Obj("StarCondition", null, Vector3.zero, "StarCondition").AddComponent<StarConditionControl>();
+            stars.star3 = ctx.Level.Star3;
+            stars.star2 = ctx.Level.Star2;
+            Kit.Obj("UndoManager").AddComponent<UndoManager>();
+            Pool();
+            Menu(player);
+        }
+
+        static void AddField(LevelContext ctx, char c, int x, int z)
+        {
+            switch (c)
+            {
+                case '.': return;
+                case '#':
+                case 'S':
+                    Common.Field(ctx.Container, x, z, c == 'S' ? '#' : c);
+                    return;
+                case 'F':
+                    Common.Field(ctx.Container, x, z, 'F', "Untagged").AddComponent<FinalCubeControl>();
+                    return;
+                case 'X':
+                    Common.Field(ctx.Container, x, z, '#');
+                    GameObject obstacle = Kit.Obj("Obstacle_" + x + "_" + z, ctx.Container, new Vector3(x, 1, z));
+                    Kit.Box(obstacle);
+                    obstacle.AddComponent<MeshRenderer>();
+                    Board.Mark(obstacle, 'X');
+                    return;
+                case 'E':
+                    Common.Field(ctx.Container, x, z, '#');
+                    GameObject wall = Kit.Obj("DeadlyWall_" + x + "_" + z, ctx.Container, new Vector3(x, 1, z));
+                    Kit.Box(wall, true);
+                    wall.AddComponent<Wall>();
+                    Board.Mark(wall, 'E');
+                    return;
+                default:
+                    if (!Cubes.Build(ctx, c, x, z)) Debug.LogWarning("levels file: unknown letter " + c);
+                    return;
+            }
+        }
+
+        static void Pool()
+        {
+            ObjectPool pool = Kit.Obj("ObjectPool").AddComponent<ObjectPool>();
+            pool.itemsToPool = new List<ObjectPoolItem>();
+            foreach (string tag in new[] { "PlayerDieEmitter", "WallDestroyerEmitter", "FloorDestroyerEmitter" })
+            {
+                GameObject prefab = Host.Prefab(tag);
+                prefab.tag = tag;
+                GameObject particles = Kit.Obj("Particles", prefab.transform);
+                particles.AddComponent<ParticleSystem>();
+                particles.AddComponent<ParticleSystemRenderer>();
+                pool.itemsToPool.Add(new ObjectPoolItem { amountToPool = 3, objectToPool = prefab });
+            }
+        }
+
+        static void Menu(GameObject player)
+        {
+            GameObject canvas = Kit.UI("IngameCanvas", null);
+            Kit.Animator(canvas);
+            GameObject gui = Kit.Obj("IngameGUI", null, Vector3.zero, "IngameGUI");
+            IntroAnimationControl intro = gui.AddComponent<IntroAnimationControl>();
+            intro.player = player.GetComponent<Animator>();
+            intro.FadeOutObjects = new[] { canvas };
+
+            MenuControl menu = Kit.Obj("MenuControl").AddComponent<MenuControl>();
+            intro.startButton = intro.levelSelectButton = intro.socialMediaButton = intro.aboutButton = canvas;
+            menu.canvasGroup = canvas;
+            menu.jubelTexte = new[] { "GREAT", "WELL DONE", "AWESOME", "PERFECT" };
+            menu.ReloadBtn = Kit.Button("ReloadButton", canvas.transform, menu.levelRestart);
+            menu.ReloadBtn.tag = "RestartButton";
+            menu.levelSelectIngame = Kit.Button("LevelSelectButton", canvas.transform, menu.ShowLevelSelect).gameObject;
+            Kit.Button("UndoButton", canvas.transform, menu.PerformeUndo);
+            menu.BackBtn = Kit.Button("BackButton", canvas.transform, menu.BackToStart);
+            menu.FailBtn = Kit.Button("FailButton", canvas.transform, menu.FailedBackToStart);
+            Text label = Kit.Text("LevelText", canvas.transform);
+            label.gameObject.AddComponent<InitLevelTextControl>();
+            menu.LevelNumberLabel = label;
+            menu.LevelNumberLabelHardcore = Kit.Text("HardcoreLevelText", canvas.transform);
+
+            GameObject counter = Kit.UI("StepCounter", canvas.transform);
+            counter.AddComponent<Text>();
+            StepCounter steps = counter.AddComponent<StepCounter>();
+            steps.Star1 = Kit.Image("StepStar1", counter.transform);
+            steps.Star2 = Kit.Image("StepStar2", counter.transform);
+            steps.Star3 = Kit.Image("StepStar3", counter.transform);
+            steps.LightColor = Color.white;
+            menu.StepCounter = counter;
+
+            Button shot = Kit.Button("ScreenshotButton", canvas.transform, null);
+            Screenshot screenshot = shot.gameObject.AddComponent<Screenshot>();
+            screenshot.ScreenshotBtn = shot.GetComponent<Image>();
+            screenshot.scale = 1;
+            shot.onClick.AddListener(() => screenshot.TakeScreenshot("level"));
+            Kit.Button("CaptureButton", canvas.transform, menu.Capture);
+
+            CanvasGroup finished = Kit.Group("FinishedUI", canvas.transform, 0f);
+            menu.FinishedUI = (RectTransform)finished.transform;
+            Transform f = finished.transform;
+            Kit.Image("FinishedBackground", f);
+            menu.LevelSelectFinishedUI = Kit.Button("LevelSelectFinished", f, menu.LevelSelectAfterFinished);
+            menu.PlayBtn = Kit.Button("NextButton", f, menu.LoadNextLevel);
+            menu.LevelReloadFinishedUI = Kit.Button("ReloadFinished", f, menu.ReloadLevelAfterFinished);
+            Transform panel = Kit.UI("StarsPanel", f).transform;
+            for (int i = 1; i <= 3; i++) Kit.Image("FinishedStar" + i, panel).color = Kit.Hex("#FFD700FF");
+            Kit.Text("FinishedLevelText", panel);
+            for (int i = 1; i <= 3; i++) Kit.Image("StarSlot" + i, panel);
+            Kit.Text("FinishedSteps", panel);
+            Kit.Text("CheerText", f);
+        }
+    }
+}

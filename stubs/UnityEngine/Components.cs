@@ -1,0 +1,282 @@
+/*
+ * Stand-in for Unity's built-in components and assets (not Unity): Animator (parameters, plus
+ * host-attached events in place of animation clips), AudioSource (records what it played),
+ * AudioClip, Camera, renderers, Material, Shader, Light, ParticleSystem, RenderSettings and
+ * ScreenCapture (writes a blank placeholder PNG: there is no renderer). They keep their values.
+ */
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        class AnimEvent { public string parameter, message; public float delay; }
+
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        List<AnimEvent> events = new List<AnimEvent>();
+
+        public float speed = 1f;
+
+        /// <summary>
+        /// Host entry, in place of an animation clip's event: when the parameter turns true or is
+        /// triggered, after delay seconds (divided by speed) send message to this GameObject.
+        /// </summary>
+        public void AddEvent(string parameter, float delay, string message)
+        {
+            events.Add(new AnimEvent { parameter = parameter, delay = delay, message = message });
+        }
+
+        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
+        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
+        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
+
+        public void SetBool(string name, bool value)
+        {
+            bool old = GetBool(name);
+            parameters[name] = value;
+            if (value && !old) Fire(name);
+        }
+
+        public void SetTrigger(string name)
+        {
+            parameters[name] = true;
+            Fire(name);
+        }
+
+        public void ResetTrigger(string name) { parameters[name] = false; }
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+
+        /// <summary>The parameters that are true now (for the host's inspect).</summary>
+        public IEnumerable<string> TrueParameters { get { return parameters.Where(p => p.Value is bool && (bool)p.Value).Select(p => p.Key); } }
+
+        void Fire(string name)
+        {
+            if (!enabled || !gameObject.activeInHierarchy || !gameObject.Live) return;
+            foreach (AnimEvent e in events.Where(e => e.parameter == name).ToList())
+            {
+                string message = e.message;
+                Host.Schedule(this, speed > 0 ? e.delay / speed : e.delay, () => gameObject.SendMessage(message));
+            }
+        }
+    }
+
+    public class AudioClip : Object
+    {
+        public float length = 1f;
+
+        /// <summary>Host entry: a named clip (there is no audio data).</summary>
+        public static AudioClip Create(string name, float length)
+        {
+            return new AudioClip { name = name, length = length };
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        /// <summary>Everything played so far, as "clip (volume)", for the host to print.</summary>
+        public static readonly List<string> played = new List<string>();
+
+        public AudioClip clip;
+        public float volume = 1f;
+        public float pitch = 1f;
+        public bool loop;
+        public bool playOnAwake = true;
+        public bool mute;
+        bool playing;
+        double startedAt;
+
+        public bool isPlaying
+        {
+            get { return playing && (loop || clip == null || Host.time - startedAt < clip.length); }
+        }
+
+        public void Play()
+        {
+            playing = true;
+            startedAt = Host.time;
+            Record(clip, volume);
+        }
+
+        public void Stop() { playing = false; }
+        public void Pause() { playing = false; }
+
+        public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
+        public void PlayOneShot(AudioClip c, float volumeScale) { Record(c, volume * volumeScale); }
+
+        static void Record(AudioClip c, float v)
+        {
+            played.Add((c == null ? "(no clip)" : c.name) + " (" + v.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")");
+        }
+    }
+
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public class Camera : Behaviour
+    {
+        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 1f);
+        public float orthographicSize = 5f;
+        public bool orthographic = true;
+        public float fieldOfView = 60f;
+        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
+
+        /// <summary>The first enabled, active camera tagged MainCamera.</summary>
+        public static Camera main
+        {
+            get { return Host.LiveComponents().OfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); }
+        }
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name)
+        {
+            return string.IsNullOrEmpty(name) ? null : new Shader { name = name };
+        }
+
+        public static int PropertyToID(string name) { return name.GetHashCode(); }
+    }
+
+    public class Texture : Object { }
+
+    public class Material : Object
+    {
+        readonly Dictionary<int, float> floats = new Dictionary<int, float>();
+        readonly Dictionary<int, Color> colors = new Dictionary<int, Color>();
+
+        public Shader shader;
+        public Color color = Color.white;
+
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source)
+        {
+            shader = source.shader;
+            color = source.color;
+            name = source.name;
+            floats = new Dictionary<int, float>(source.floats);
+            colors = new Dictionary<int, Color>(source.colors);
+        }
+
+        public void SetFloat(string name, float value) { floats[Shader.PropertyToID(name)] = value; }
+        public void SetFloat(int id, float value) { floats[id] = value; }
+        public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
+        public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
+        public void SetColor(string name, Color value) { if (name == "_Color") color = value; colors[Shader.PropertyToID(name)] = value; }
+        public Color GetColor(string name) { Color c; return name == "_Color" ? color : colors.TryGetValue(Shader.PropertyToID(name), out c) ? c : Color.black; }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material sharedMaterial;
+
+        /// <summary>Like Unity, the first read gives this renderer its own copy of the shared material.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!ownMaterial)
+                {
+                    sharedMaterial = sharedMaterial == null ? new Material((Shader)null) : new Material(sharedMaterial);
+                    ownMaterial = true;
+                }
+                return sharedMaterial;
+            }
+            set { sharedMaterial = value; ownMaterial = true; }
+        }
+        bool ownMaterial;
+
+        public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
+        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+
+    public class LineRenderer : Renderer
+    {
+        Vector3[] points = new Vector3[2];
+        public Color startColor = Color.white, endColor = Color.white;
+        public float startWidth = 1f, endWidth = 1f;
+        public bool useWorldSpace = true;
+
+        public int positionCount
+        {
+            get { return points.Length; }
+            set { Array.Resize(ref points, value); }
+        }
+        public void SetPosition(int index, Vector3 p) { points[index] = p; }
+        public Vector3 GetPosition(int index) { return points[index]; }
+    }
+
+    public class ParticleSystemRenderer : Renderer { }
+
+    public class ParticleSystem : Component
+    {
+        bool playing;
+        public bool isPlaying { get { return playing; } }
+        public void Play() { playing = true; }
+        public void Stop() { playing = false; }
+        public void Clear() { }
+    }
+
+    public enum LightType { Spot, Directional, Point }
+
+    public class Light : Behaviour
+    {
+        public Color color = Color.white;
+        public float intensity = 1f;
+        public LightType type = LightType.Directional;
+    }
+
+    public static class RenderSettings
+    {
+        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+    }
+
+    public static class ScreenCapture
+    {
+        /// <summary>Writes a blank 1x1 white PNG at the path: there is no renderer.</summary>
+        public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
+
+        public static void CaptureScreenshot(string filename, int superSize)
+        {
+            byte[] raw = { 0, 255, 255, 255 };
+            MemoryStream z = new MemoryStream();
+            using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true)) zs.Write(raw, 0, raw.Length);
+            MemoryStream png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            Chunk(png, "IHDR", new byte[] { 0, 0, 0, 1, 0, 0, 0, 1, 8, 2, 0, 0, 0 });
+            Chunk(png, "IDAT", z.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            string dir = Path.GetDirectoryName(Path.GetFullPath(filename));
+            Directory.CreateDirectory(dir);
+            File.WriteAllBytes(filename, png.ToArray());
+            Debug.Log("Screenshot written: " + filename);
+        }
+
+        static void Chunk(Stream s, string type, byte[] data)
+        {
+            byte[] t = System.Text.Encoding.ASCII.GetBytes(type);
+            Big(s, (uint)data.Length);
+            s.Write(t, 0, 4);
+            s.Write(data, 0, data.Length);
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in t.Concat(data))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+            }
+            Big(s, crc ^ 0xFFFFFFFF);
+        }
+
+        static void Big(Stream s, uint v)
+        {
+            s.WriteByte((byte)(v >> 24)); s.WriteByte((byte)(v >> 16)); s.WriteByte((byte)(v >> 8)); s.WriteByte((byte)v);
+        }
+    }
+}
