@@ -1,6 +1,7 @@
 /*
- * The host's build list: scene 0 "lib", the levels 1-80 from the levels file, then the menu
- * scenes. Boot registers them and loads scene 0, as the player does at launch.
+ * The host's build list: scene 0 "lib", the levels 1-80 from the levels file, then StartScene
+ * (81), LevelSelectNew, SettingsScene, AboutScene, RateScene, Level_Bee_01_f (86), InvadersScene,
+ * LevelGeneratorScene, LevelEnumeratorScene, StatsScene and WheelExample (91). Boot registers them and loads scene 0, as the player does at launch.
  */
 using System;
 using System.IO;
@@ -25,6 +26,16 @@ namespace Example
                 Host.AddScene("Level_" + level.ToString("00"), () => LevelScene.Build(level));
             }
             Host.AddScene("StartScene", StartScene.Build);
+            Host.AddScene("LevelSelectNew", Screens.LevelSelect);
+            Host.AddScene("SettingsScene", Screens.Settings);
+            Host.AddScene("AboutScene", Screens.About);
+            Host.AddScene("RateScene", Screens.Rate);
+            Host.AddScene("Level_Bee_01_f", BeeScene.Build);
+            Host.AddScene("InvadersScene", Extras.Invaders);
+            Host.AddScene("LevelGeneratorScene", Extras.Generator);
+            Host.AddScene("LevelEnumeratorScene", Extras.Enumerator);
+            Host.AddScene("StatsScene", Screens.Stats);
+            Host.AddScene("WheelExample", Extras.Wheel);
             UnityEngine.SceneManagement.SceneManager.LoadScene(0);
             Host.Step(Frame);
         }

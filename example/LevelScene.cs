@@ -54,6 +54,7 @@ namespace Example
             Kit.Obj("UndoManager").AddComponent<UndoManager>();
             Pool();
             Menu(player);
+            Extras.Decorate(number, player);
         }
 
         static void AddField(LevelContext ctx, char c, int x, int z)
@@ -83,7 +84,7 @@ namespace Example
                     Board.Mark(wall, 'E');
                     return;
                 default:
-                    if (!Cubes.Build(ctx, c, x, z)) Debug.LogWarning("levels file: unknown letter " + c);
+                    if (!Cubes.Build(ctx, c, x, z) && !BeeScene.BuildLetter(ctx, c, x, z)) Debug.LogWarning("levels file: unknown letter " + c);
                     return;
             }
         }

@@ -50,6 +50,8 @@ namespace Example
             Kit.Text("ExitQuestion", menu.AndroidHolder.transform, "EXIT GAME?");
             Kit.Button("ExitButton", menu.AndroidHolder.transform, menu.ExitGame);
             menu.HardcoreUI = Kit.UI("HardcoreUI", canvas.transform);
+            Permadeath.BuildArea(floor.transform, player, canvas.transform);
+            Extras.Decorate(0, player);
         }
     }
 }
