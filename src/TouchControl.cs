@@ -164,6 +164,8 @@ public class TouchControl : MonoBehaviour {
         bool targetFieldWalkable = checkTargetField(dir);
         if (targetFieldWalkable)
         {   
+            if (UndoManager.Get() != null) UndoManager.Get().NewUndoStep();
+
             //move player in target
             Vector3 targetPos = transform.parent.position;
             targetPos.x += dir.x;

@@ -289,7 +289,7 @@ namespace UnityEngine
 
         internal static void CancelInvokes(MonoBehaviour mb, string name)
         {
-            timers.RemoveAll(t => t.owner == (Component)mb && t.invokeName != null && (name == null || t.invokeName == name));
+            timers.RemoveAll(t => ReferenceEquals(t.owner, mb) && t.invokeName != null && (name == null || t.invokeName == name));
         }
 
         internal static bool IsInvoking(MonoBehaviour mb, string name)
@@ -299,7 +299,7 @@ namespace UnityEngine
 
         static bool OwnerAlive(Component c)
         {
-            return c == null || (!c.destroyed && c.gameObject.Live && c.gameObject.activeInHierarchy);
+            return ReferenceEquals(c, null) || (!c.destroyed && c.gameObject.Live && c.gameObject.activeInHierarchy);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
