@@ -1,0 +1,36 @@
+using UnityEngine;
+using Xunit;
+
+public class UndoTests
+{
+    static Vector3 PlayerAt()
+    {
+        return GameObject.FindGameObjectWithTag("PlayerContainer").transform.position;
+    }
+
+    [Fact]
+    public void UndoPutsThePlayerBackOneStepAtATime()
+    {
+        using (Session s = new Session("level 1 9 9 Yellow\nS###\n"))
+        {
+            s.Run("load 1", "wait 1.5", "swipe 120 -120", "wait 0.5", "swipe 120 -120", "wait 0.5", "swipe 120 -120", "wait 0.5");
+            Assert.Equal(new Vector3(3, 0.9f, 0), PlayerAt());
+            s.Run("click UndoButton", "click UndoButton", "wait 0.5");
+            Assert.Equal(new Vector3(1, 0.9f, 0), PlayerAt());
+            s.Run("swipe 120 -120", "wait 0.5");
+            Assert.Equal(new Vector3(2, 0.9f, 0), PlayerAt());
+        }
+    }
+
+    [Fact]
+    public void UndoWithNothingRecordedDoesNothing()
+    {
+        using (Session s = new Session("level 1 9 9 Yellow\nS###\n"))
+        {
+            s.Run("load 1", "wait 1.5", "click UndoButton", "wait 0.5");
+            Assert.Equal(new Vector3(0, 0.9f, 0), PlayerAt());
+            Assert.Equal(0, UndoManager.Get().savedSteps);
+            Assert.Equal(0, Host.ExceptionCount);
+        }
+    }
+}
