@@ -68,7 +68,10 @@ public class LevelTests
             Assert.Contains("st_fo_le1;3", File.ReadAllText(Path.Combine(s.SaveFolder, "cloud.txt")));
 
             // four steps: two stars, kept only over a lower count
-            s.Run("click ReloadFinished", "wait 3", "swipe 120 -120", "wait 0.5", "swipe -120 120", "wait 0.5", "swipe 120 -120", "wait 0.5", "swipe 120 -120", "wait 4");
+            shown = s.Run("click ReloadFinished", "wait 3", "screen");
+            Assert.Contains("text StepCounter: \"00 / 02\"", shown);          // shown once the level was finished
+            Assert.Contains("== Level_01 (1) background #FFE8AB", shown);      // the camera faded to the stage colour
+            s.Run("swipe 120 -120", "wait 0.5", "swipe -120 120", "wait 0.5", "swipe 120 -120", "wait 0.5", "swipe 120 -120", "wait 4");
             Assert.Contains("text FinishedSteps: \"04 : 02\"", s.Run("wait 1", "screen"));
             Assert.Equal(3, Stars(1));
             Game.Get().SetIntegerForKey(Game.STARS_FOR_LEVEL + 1, 1);
