@@ -97,9 +97,8 @@ namespace Example
             {
                 GameObject prefab = Host.Prefab(tag);
                 prefab.tag = tag;
-                GameObject particles = Kit.Obj("Particles", prefab.transform);
-                particles.AddComponent<ParticleSystem>();
-                particles.AddComponent<ParticleSystemRenderer>();
+                prefab.AddComponent<ParticleSystem>();
+                prefab.AddComponent<ParticleSystemRenderer>();
                 pool.itemsToPool.Add(new ObjectPoolItem { amountToPool = 3, objectToPool = prefab });
             }
         }

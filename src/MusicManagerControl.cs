@@ -267,6 +267,11 @@ public class MusicManagerControl : MonoBehaviour
 
     public void PlayCubeDeactivated()
     {
+        if (Game.Get().GetBoolForKey(Game.SOUND, true))
+        {
+            ASCube.volume = FinalVolume(VolumeCube);
+            ASCube.PlayOneShot(CubeDeactivated);
+        }
     }
 
     public void GetFloorDestroyer()
@@ -355,6 +360,12 @@ public class MusicManagerControl : MonoBehaviour
 
     public void PlayPortalAppears(bool onOff)
     {
+        if (Game.Get().GetBoolForKey(Game.SOUND, true))
+        {
+            ASPortalCube.volume = FinalVolume(VolumePortalAppears);
+            if (onOff)
+                ASPortalCube.PlayOneShot(PortalAppears);
+        }
     }
 
     public void PlayPortalEnter(bool onOff)

@@ -148,13 +148,14 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> found = new List<T>();
-            Collect(transform, includeInactive, found);
+            Collect(transform, includeInactive, found, true);
             return found.ToArray();
         }
 
-        static void Collect<T>(Transform t, bool includeInactive, List<T> found)
+        /// <summary>As in Unity, the object searched from is searched even when inactive; its children only when active.</summary>
+        static void Collect<T>(Transform t, bool includeInactive, List<T> found, bool root = false)
         {
-            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
+            if (!root && !includeInactive && !t.gameObject.activeInHierarchy) return;
             found.AddRange(t.gameObject.components.Where(c => !c.destroyed).OfType<T>());
             foreach (Transform child in t.children.ToArray()) Collect(child, includeInactive, found);
         }
