@@ -6,6 +6,7 @@
  * changes nothing.
  */
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class BeeLevelManager : MonoBehaviour
 {
@@ -35,10 +36,13 @@ public class BeeLevelManager : MonoBehaviour
 
 	void Start ()
     {
+        if (SavegameManagerControl.savedLevelBuildIndex() == SceneManager.GetActiveScene().buildIndex)
+            InitLevel(SavegameManagerControl.savedLevelProgress());
     }
 
     public void SaveProgress(int progress)
     {
+        SavegameManagerControl.save(SceneManager.GetActiveScene().buildIndex, Player.position, progress);
     }
 
     void InitLevel(int progress)

@@ -5,6 +5,8 @@ public class BeeLevelTrigger : MonoBehaviour
 {
     void OnTriggerEnter(Collider other)
     {
+        FadeOut();
+        Invoke("LoadBeeLevel01", 1.2f);
     }
 
     void FadeOut()

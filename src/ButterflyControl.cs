@@ -10,7 +10,7 @@ public class ButterflyControl : MonoBehaviour
 
     void Start ()
     {
-        
+        anim = gameObject.GetComponent<Animator>();
     }
 	
 	// Update is called once per frame

@@ -103,7 +103,11 @@ public class FamilyControler : MonoBehaviour
 
     void HideFamily()
     {
-        
+        wife.SetActive(false);
+        child.SetActive(false);
+        baby.SetActive(false);
+        FadeInLevel();
+        player.SetBlocked(false);
     }
 
     IEnumerator WarpIn(Transform trans, Vector3 fromPos, Vector3 toPos, float duration, float delay)
