@@ -66,6 +66,8 @@ namespace Example
             secrets.beesPlatformTransition = Kit.Obj("BeePlatformTransition", level);
 
             Cam(level, "StartCamTrigger", 0, 1);
+            // The start is a savepoint of progress 0: it makes this level the saved one, never lowering a saved stage.
+            Trigger(level, "Savepoint", 0).AddComponent<SavepointControl>();
             CamTrigger familyCam = Cam(level, "FamilyCamTrigger", 5, 2);
             familyCam.objectsToHide = new[] { family.trigger };
             // Reaches from z 3 to z 7, so the camera frames the family once the player is at z 3.
@@ -120,9 +122,6 @@ namespace Example
             warp.ToWarpIn = new[] { stage };
             warp.isSavepoint = true;
             warp.savepointState = state;
-            SavepointControl savepoint = go.AddComponent<SavepointControl>();
-            savepoint.m_myProgressValue = state;
-            savepoint.m_myConditionProgressValue = state - 1;
         }
 
         static CamTrigger Cam(Transform level, string name, int z, int mode)

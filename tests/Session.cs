@@ -38,6 +38,7 @@ public sealed class Session : IDisposable
     {
         ForgetStatic(typeof(Game), "current");
         ForgetStatic(typeof(GameModeManager), "instance");
+        SavegameManagerControl.save(0, UnityEngine.Vector3.zero, 0);
         App.Boot(levels);
     }
 
