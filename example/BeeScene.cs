@@ -66,7 +66,8 @@ namespace Example
             secrets.beesPlatformTransition = Kit.Obj("BeePlatformTransition", level);
 
             Cam(level, "StartCamTrigger", 0, 1);
-            // The start is a savepoint of progress 0: it makes this level the saved one, never lowering a saved stage.
+            // The start is a savepoint of progress 0: it makes this level the saved one and never
+            // lowers a saved stage.
             Trigger(level, "Savepoint", 0).AddComponent<SavepointControl>();
             CamTrigger familyCam = Cam(level, "FamilyCamTrigger", 5, 2);
             familyCam.objectsToHide = new[] { family.trigger };
