@@ -98,7 +98,7 @@ namespace Example
             return true;
         }
 
-        /// <summary>A group of plain fields along x -1 from z to z (inclusive), the group at height y.</summary>
+        /// <summary>A group at height y of plain fields along x -1, z from..to.</summary>
         static Transform Group(Transform level, string name, int from, int to, float y)
         {
             Transform group = Kit.Obj(name, level, new Vector3(0, y, 0)).transform;
