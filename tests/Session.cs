@@ -39,6 +39,7 @@ public sealed class Session : IDisposable
         ForgetStatic(typeof(Game), "current");
         ForgetStatic(typeof(GameModeManager), "instance");
         ForgetStatic(typeof(Commands), "heard");
+        SavegameManagerControl.save(0, UnityEngine.Vector3.zero, 0);
         App.Boot(levels);
     }
 
