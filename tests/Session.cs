@@ -38,6 +38,10 @@ public sealed class Session : IDisposable
     {
         ForgetStatic(typeof(Game), "current");
         ForgetStatic(typeof(GameModeManager), "instance");
+        ForgetStatic(typeof(PermaDeathManager), "instance");
+        typeof(PermaDeathManager).GetField("stage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 1);
+        PermaDeathManager.ShowGateInstant = false;
+        HardcoreModeStartScene.ResetPlayerPos();
         App.Boot(levels);
     }
 

@@ -299,7 +299,7 @@ namespace UnityEngine
 
         static bool OwnerAlive(Component c)
         {
-            return c == null || (!c.destroyed && c.gameObject.Live && c.gameObject.activeInHierarchy);
+            return ReferenceEquals(c, null) || (!c.destroyed && c.gameObject.Live && c.gameObject.activeInHierarchy);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
