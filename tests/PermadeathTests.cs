@@ -57,6 +57,7 @@ public class PermadeathTests
             Assert.Contains("text StageText: \"2\"", shown);
             Assert.Contains("text BestRunText: \"04/12\"", shown);
             Assert.Contains("Canvas: enabled=True", shown);
+            Assert.Equal(new[] { 1f, 0.2f, 0.2f }, new[] { "Star1", "Star2", "Star3" }.Select(n => GameObject.Find(n).GetComponent<UnityEngine.UI.Image>().color.a));
             Assert.Contains("button LevelSelectButton (cannot be pressed)", shown);
             Assert.DoesNotContain("LastLevelText", shown);
             Assert.Equal(12, Game.Get().GetStringForKey("pe_de_ga_le_2").Split('s').Select(int.Parse).Where(n => n >= 21 && n <= 40).Distinct().Count());
@@ -120,6 +121,7 @@ public class PermadeathTests
             Assert.Contains("== StartScene", shown);
             Assert.Contains("  @.2....\n  #.#w...\n", shown);
             Assert.Contains("text BestRunText: \"12/12\"", shown);
+            Assert.NotNull(GameObject.Find("FinishedStageEffect"));
             Assert.Equal(0, UnityEngine.Host.ExceptionCount);
         }
     }
