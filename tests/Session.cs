@@ -40,6 +40,10 @@ public sealed class Session : IDisposable
         ForgetStatic(typeof(GameModeManager), "instance");
         ForgetStatic(typeof(Commands), "heard");
         SavegameManagerControl.save(0, UnityEngine.Vector3.zero, 0);
+        ForgetStatic(typeof(PermaDeathManager), "instance");
+        typeof(PermaDeathManager).GetField("stage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 1);
+        PermaDeathManager.ShowGateInstant = false;
+        HardcoreModeStartScene.ResetPlayerPos();
         App.Boot(levels);
     }
 
