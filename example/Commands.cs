@@ -129,7 +129,7 @@ namespace Example
             Scene scene = SceneManager.GetActiveScene();
             Camera cam = Camera.main;
             s.AppendLine("== " + scene.name + " (" + scene.buildIndex + ")" + (cam != null ? " background #" + ColorUtility.ToHtmlStringRGB(cam.backgroundColor) : ""));
-            foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled))
+            foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.GetComponentsInParent<Canvas>().All(c => c.enabled)))
                 s.AppendLine("text " + t.name + ": \"" + t.text + "\"");
             foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
                 s.AppendLine("button " + b.name + (Pressable(b) ? "" : " (cannot be pressed)"));

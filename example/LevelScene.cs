@@ -39,6 +39,7 @@ namespace Example
                     AddField(ctx, c, x, z);
                 }
             Cubes.Finish(ctx);
+            UndoParts(ctx.Container);
 
             GameObject startPoint = Kit.Obj("StartPoint", container.transform, start + Vector3.up);
             startPoint.AddComponent<MeshRenderer>();
@@ -55,6 +56,21 @@ namespace Example
             Pool();
             Menu(player);
             Extras.Decorate(number, player);
+        }
+
+        /// <summary>What undo puts back: move cubes, broken cubes and the fields next to a switcher.</summary>
+        static void UndoParts(Transform container)
+        {
+            foreach (KeyValuePair<GameObject, char> p in Board.Letters)
+            {
+                Transform pivot = p.Key.transform.parent;
+                if (p.Value == 'M') pivot.gameObject.AddComponent<DefaultUndo>();
+                else if (p.Value == 'B') pivot.gameObject.AddComponent<BrokenCubeUndo>();
+                else if (p.Value == 'W')
+                    foreach (Transform other in container)
+                        if (Vector3.Distance(other.position, pivot.position) == 1f && other.GetComponent<DefaultUndo>() == null)
+                            other.gameObject.AddComponent<DefaultUndo>();
+            }
         }
 
         static void AddField(LevelContext ctx, char c, int x, int z)

@@ -9,14 +9,15 @@ public class UndoTests
     }
 
     [Fact]
-    public void UndoPutsThePlayerBackOneStepAtATime()
+    public void UndoPutsThePlayerAndTheCubesASwitcherMovedBackOneStepAtATime()
     {
-        using (Session s = new Session("level 1 9 9 Yellow\nS###\n"))
+        using (Session s = new Session("level 1 9 9 Yellow\nS##WF\n"))
         {
-            s.Run("load 1", "wait 1.5", "swipe 120 -120", "wait 0.5", "swipe 120 -120", "wait 0.5", "swipe 120 -120", "wait 0.5");
-            Assert.Equal(new Vector3(3, 0.9f, 0), PlayerAt());
+            s.Run("load 1", "wait 1.5", "swipe 120 -120", "wait 0.5", "swipe 120 -120", "wait 0.5", "swipe 120 -120", "wait 1");
+            Assert.Contains("#F@#", s.Run("screen"));                         // the switcher swapped its neighbours
             s.Run("click UndoButton", "click UndoButton", "wait 0.5");
             Assert.Equal(new Vector3(1, 0.9f, 0), PlayerAt());
+            Assert.Contains("#@#WF", s.Run("screen"));
             s.Run("swipe 120 -120", "wait 0.5");
             Assert.Equal(new Vector3(2, 0.9f, 0), PlayerAt());
         }
