@@ -76,7 +76,7 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray()) DestroyNow(go, false);
+            foreach (GameObject go in objects.ToArray()) if (!go.destroyed) DestroyNow(go, true);
             objects.Clear(); timers.Clear(); coroutines.Clear(); destroyQueue.Clear(); pendingWake.Clear();
             buildList.Clear();
             Physics.Clear();
