@@ -38,6 +38,7 @@ public sealed class Session : IDisposable
     {
         ForgetStatic(typeof(Game), "current");
         ForgetStatic(typeof(GameModeManager), "instance");
+        LevelGeneratorControl.levelIndex = 1;
         App.Boot(levels);
     }
 
