@@ -1,7 +1,7 @@
 /*
  * The invaders level, the two level generators, the wheel example, and the decorations added to
- * the start scene (level 0 here) and the levels. Letter is the host's own part: it draws a prefab
- * copy that the scripts make on the board (enemies, generated fields).
+ * the start scene (level 0 here) and the levels. BoardLetter is the host's own part: it draws a
+ * prefab copy that the scripts make on the board (enemies, generated fields).
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace Example
 {
-    public class Letter : MonoBehaviour
+    public class BoardLetter : MonoBehaviour
     {
         public char letter;
 
@@ -72,7 +72,7 @@ namespace Example
             Kit.Box(spawner.EnemyPrefab);
             spawner.EnemyPrefab.AddComponent<MeshRenderer>();
             spawner.EnemyPrefab.AddComponent<InvadersEnemy>().speed = 1f;
-            spawner.EnemyPrefab.AddComponent<Letter>().letter = 'A';
+            spawner.EnemyPrefab.AddComponent<BoardLetter>().letter = 'A';
             spawner.EffectPrefab = Host.Prefab("EnemyEffect");
             spawner.EffectPrefab.AddComponent<ParticleSystem>();
             Transform ship = Kit.Obj("Ship", null, new Vector3(2, 0, -3)).transform;
@@ -112,7 +112,7 @@ namespace Example
         {
             GameObject cube = Common.Field(Host.Prefab(name).transform, 0, 0, letter, tag);
             Board.Letters.Remove(cube);
-            cube.AddComponent<Letter>().letter = letter;
+            cube.AddComponent<BoardLetter>().letter = letter;
             return cube;
         }
 
@@ -154,7 +154,7 @@ namespace Example
             gen.BluePrefab = FieldPrefab("Blue", 'U', "Untagged").transform.root.gameObject;
             gen.TargetPrefab = FieldPrefab("Target", 'F', "Untagged").transform.root.gameObject;
             gen.StartPrefab = Host.Prefab("Start");
-            Kit.Obj("StartMarker", gen.StartPrefab.transform, Vector3.up).AddComponent<Letter>().letter = 'S';
+            Kit.Obj("StartMarker", gen.StartPrefab.transform, Vector3.up).AddComponent<BoardLetter>().letter = 'S';
             Kit.Obj("Main Camera", null, new Vector3(-3, 10, -2), "MainCamera").AddComponent<Camera>();
         }
 

@@ -30,7 +30,10 @@ public class ExtrasTests
                 while (enemy == null)
                 {
                     s.Run("wait 0.2");
-                    enemy = UnityEngine.Object.FindObjectsOfType<InvadersEnemy>().Where(e => e.transform.position.z > 3 && e.transform.localScale.x == 1).OrderBy(e => e.transform.position.z).FirstOrDefault();
+                    // the nearest enemy of each row, if it is still far enough to be shot first
+                    enemy = UnityEngine.Object.FindObjectsOfType<InvadersEnemy>().Where(e => e.transform.position.z > 1)
+                        .GroupBy(e => Mathf.RoundToInt(e.transform.position.x)).Select(g => g.OrderBy(e => e.transform.position.z).First())
+                        .Where(e => e.transform.position.z > 4 && e.transform.localScale.x == 1).OrderBy(e => e.transform.position.z).FirstOrDefault();
                 }
                 float z = enemy.transform.position.z;
                 int row = Mathf.RoundToInt(enemy.transform.position.x);
@@ -41,6 +44,7 @@ public class ExtrasTests
                 s.Run("wait 0.5", "swipe 0 -120", "wait 0.4");
                 if (kill < 3) Assert.Contains("text KillCounter: \"- 00" + kill + " -\"", s.Run("screen"));
                 Assert.False(enemy.gameObject.activeSelf);
+                Assert.Equal(kill, UnityEngine.Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "EnemyEffect(Clone)"));
             }
             Assert.Equal(new Vector3(2, 0, -3), Pos("ShipPartOld"));
             s.Run("wait 4.5");
