@@ -40,6 +40,7 @@ public class ExtrasTests
                 for (; x != row; x += Math.Sign(row - x)) s.Run(row > x ? "swipe 120 0" : "swipe -120 0", "wait 0.4");
                 string shown = s.Run("swipe 0 120", "wait 0.8", "screen");
                 Assert.True(enemy.transform.position.z < z);
+                Assert.True(enemy.gameObject.activeSelf && enemy.transform.localScale.x < 0.5f);
                 Assert.Contains("CubeActivated (0.80), Laser (0.80)", shown);
                 s.Run("wait 0.5", "swipe 0 -120", "wait 0.4");
                 if (kill < 3) Assert.Contains("text KillCounter: \"- 00" + kill + " -\"", s.Run("screen"));
