@@ -44,6 +44,7 @@ public sealed class Session : IDisposable
         typeof(PermaDeathManager).GetField("stage", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 1);
         PermaDeathManager.ShowGateInstant = false;
         HardcoreModeStartScene.ResetPlayerPos();
+        LevelGeneratorControl.levelIndex = 1;
         App.Boot(levels);
     }
 
