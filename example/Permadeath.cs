@@ -12,15 +12,6 @@ using UnityEngine.UI;
 
 namespace Example
 {
-    /// <summary>Stands in for the entry clip's end: the gate it lowers stops blocking.</summary>
-    public class EntryGate : MonoBehaviour
-    {
-        void Open()
-        {
-            gameObject.SetActive(false);
-        }
-    }
-
     public static class Permadeath
     {
         /// <summary>Adds the permadeath area to the start scene's floor and canvas.</summary>
@@ -46,8 +37,8 @@ namespace Example
             Board.Mark(mode.whiteCube, 'w');
             mode.gate1 = Kit.Obj("EntryGate", area.transform, new Vector3(3, 1, 5));
             Kit.Box(mode.gate1);
-            mode.gate1.AddComponent<EntryGate>();
-            mode.EntryAnimator = Kit.Animator(mode.gate1, "Show", 1f, "Open");
+            mode.gate1.AddComponent<GateFade>();
+            mode.EntryAnimator = Kit.Animator(mode.gate1, "Show", 1f, "FadedOut");
             Board.Mark(mode.gate1, 'G');
 
             DefaultTrigger back = Kit.Obj("DefaultTrigger", area.transform, new Vector3(3, 1, 5)).AddComponent<DefaultTrigger>();
