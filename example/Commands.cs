@@ -22,7 +22,7 @@ namespace Example
 
         static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-        public static void Wait(float seconds)
+        static void Wait(float seconds)
         {
             int frames = (int)Math.Round(seconds * 60f);
             for (int i = 0; i < frames && !Host.QuitRequested; i++) Host.Step(App.Frame);
@@ -123,7 +123,7 @@ namespace Example
             return b.interactable;
         }
 
-        public static string ScreenText()
+        static string ScreenText()
         {
             StringBuilder s = new StringBuilder();
             Scene scene = SceneManager.GetActiveScene();
@@ -142,7 +142,7 @@ namespace Example
             return s.ToString();
         }
 
-        public static string Inspect(string name)
+        static string Inspect(string name)
         {
             GameObject go = Named(name);
             if (go == null) return "no object named " + name + "\n";

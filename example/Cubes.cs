@@ -30,16 +30,8 @@ namespace Example
                     Common.Field(parent, x, z, c, "Trampolin").AddComponent<TrampolinControl>();
                     return true;
                 case 'L':
-                    cube = Common.Field(parent, x, z, c, "Untagged");
-                    CubeDestroyerControl laser = cube.AddComponent<CubeDestroyerControl>();
-                    laser.laser = Host.Prefab("Laser");
-                    laser.laser.AddComponent<MeshRenderer>();
-                    Kit.Animator(laser.laser);
-                    laser.LaserImpactEmitter = Kit.Obj("LaserImpact", cube.transform).AddComponent<ParticleSystem>();
-                    laser.LaserLightEffect = Kit.Obj("LaserLight", cube.transform).AddComponent<LineRenderer>();
-                    laser.LaserLightEffect.enabled = false;
-                    laser.LaserOutput = Kit.Obj("LaserOutput", cube.transform);
-                    laser.LaserOutput.AddComponent<MeshRenderer>().enabled = false;
+                    CubeDestroyerControl laser = Common.Field(parent, x, z, c, "Untagged").AddComponent<CubeDestroyerControl>();
+                    Beam(laser.gameObject, out laser.laser, out laser.LaserImpactEmitter, out laser.LaserLightEffect, out laser.LaserOutput);
                     return true;
                 case 'D':
                     Common.Field(parent, x, z, c, "Untagged").AddComponent<FieldDestroyerControl>();
@@ -151,6 +143,19 @@ namespace Example
         static GameObject GateAt(LevelContext ctx, GateControl t, int dx, int dz)
         {
             return ctx.Gates.FirstOrDefault(g => g.transform.position == t.transform.position + new Vector3(dx, 0, dz));
+        }
+
+        /// <summary>The children and prefab of a laser cube (beam, impact, light line, muzzle).</summary>
+        public static void Beam(GameObject cube, out GameObject laser, out ParticleSystem impact, out LineRenderer light, out GameObject output)
+        {
+            laser = Host.Prefab("Laser");
+            laser.AddComponent<MeshRenderer>();
+            Kit.Animator(laser);
+            impact = Kit.Obj("LaserImpact", cube.transform).AddComponent<ParticleSystem>();
+            light = Kit.Obj("LaserLight", cube.transform).AddComponent<LineRenderer>();
+            light.enabled = false;
+            output = Kit.Obj("LaserOutput", cube.transform);
+            output.AddComponent<MeshRenderer>().enabled = false;
         }
 
         /// <summary>A particle effect prefab (ParticleSystem and its renderer on the root).</summary>

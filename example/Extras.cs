@@ -33,7 +33,7 @@ namespace Example
                 if (x % 2 != 0)
                 {
                     InvadersLaserCube laser = Common.Field(floor, x, 1, 'L', "Untagged").AddComponent<InvadersLaserCube>();
-                    Beam(laser.gameObject, out laser.laser, out laser.LaserImpactEmitter, out laser.LaserLightEffect, out laser.LaserOutput);
+                    Cubes.Beam(laser.gameObject, out laser.laser, out laser.LaserImpactEmitter, out laser.LaserLightEffect, out laser.LaserOutput);
                     continue;
                 }
                 Common.Field(floor, x, 1, '#');
@@ -49,11 +49,7 @@ namespace Example
             Common.CameraRig("Blue", player).gameObject.AddComponent<IPhoneX_Hack>();
             Common.Light();
 
-            ObjectPool pool = Kit.Obj("ObjectPool").AddComponent<ObjectPool>();
-            GameObject die = Host.Prefab("PlayerDieEmitter");
-            die.tag = "PlayerDieEmitter";
-            Kit.Obj("Particles", die.transform).AddComponent<ParticleSystem>();
-            pool.itemsToPool = new List<ObjectPoolItem> { new ObjectPoolItem { amountToPool = 1, objectToPool = die } };
+            LevelScene.Pool();
 
             GameObject canvas = Kit.UI("InvadersCanvas", null);
             canvas.AddComponent<Canvas>();
@@ -78,19 +74,6 @@ namespace Example
             Transform ship = Kit.Obj("Ship", null, new Vector3(2, 0, -3)).transform;
             spawner.oldShipParts = new[] { Kit.Obj("ShipPartOld", ship, Vector3.zero).transform };
             spawner.newShipParts = new[] { Kit.Obj("ShipPartNew", ship, new Vector3(0, -3, -1)).transform };
-        }
-
-        /// <summary>The children and prefab of a laser cube (beam, impact, light line, muzzle).</summary>
-        static void Beam(GameObject cube, out GameObject laser, out ParticleSystem impact, out LineRenderer light, out GameObject output)
-        {
-            laser = Host.Prefab("Laser");
-            laser.AddComponent<MeshRenderer>();
-            Kit.Animator(laser);
-            impact = Kit.Obj("LaserImpact", cube.transform).AddComponent<ParticleSystem>();
-            light = Kit.Obj("LaserLight", cube.transform).AddComponent<LineRenderer>();
-            light.enabled = false;
-            output = Kit.Obj("LaserOutput", cube.transform);
-            output.AddComponent<MeshRenderer>().enabled = false;
         }
 
         /// <summary>The part of the in-level menu that MenuControl and Wall use.</summary>
@@ -123,7 +106,7 @@ namespace Example
             LevelGeneratorControl gen = Kit.Obj("LevelGenerator", null, Vector3.zero, "LevelGenerator").AddComponent<LevelGeneratorControl>();
             gen.defaultCube = gen.cubeGreen = gen.cubeGreen_2 = FieldPrefab("DefaultCube", '#', "RegularField").transform.root.gameObject;
             CubeDestroyerControl laser = FieldPrefab("CubeDestroyer", 'L', "Untagged").AddComponent<CubeDestroyerControl>();
-            Beam(laser.gameObject, out laser.laser, out laser.LaserImpactEmitter, out laser.LaserLightEffect, out laser.LaserOutput);
+            Cubes.Beam(laser.gameObject, out laser.laser, out laser.LaserImpactEmitter, out laser.LaserLightEffect, out laser.LaserOutput);
             gen.cubeDestroyer = laser.transform.root.gameObject;
             GameObject final = FieldPrefab("FinalCube", 'F', "Untagged");
             final.AddComponent<NextLevelControl>();

@@ -23,8 +23,6 @@ namespace Example
 
         public static GameObject Obj(string name, Transform parent = null) { return Obj(name, parent, Vector3.zero); }
 
-        public static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
-
         public static GameObject UI(string name, Transform parent)
         {
             GameObject go = new GameObject(name, typeof(RectTransform));

@@ -105,7 +105,8 @@ namespace Example
             }
         }
 
-        static void Pool()
+        /// <summary>The ObjectPool with the player-die, wall- and floor-destroyer emitters.</summary>
+        public static void Pool()
         {
             ObjectPool pool = Kit.Obj("ObjectPool").AddComponent<ObjectPool>();
             pool.itemsToPool = new List<ObjectPoolItem>();

@@ -137,7 +137,8 @@ namespace Example
             Board.Letters.Clear();
             Transform board = Kit.Obj("RateBoard").transform;
             Common.Field(board, 0, 0, '#');
-            Laser(Common.Field(board, 1, 0, 'L', "Untagged"));
+            CubeDestroyerControl laser = Common.Field(board, 1, 0, 'L', "Untagged").AddComponent<CubeDestroyerControl>();
+            Cubes.Beam(laser.gameObject, out laser.laser, out laser.LaserImpactEmitter, out laser.LaserLightEffect, out laser.LaserOutput);
             Common.Field(board, 2, 0, '#');
             GameObject wall = Kit.Obj("Wall", board, new Vector3(2, 1, 0));
             Kit.Box(wall);
@@ -155,11 +156,7 @@ namespace Example
             GameObject player = Common.Player(new Vector3(0, 0.9f, 0));
             Common.CameraRig("Rate", player);
             Common.Light();
-            ObjectPool pool = Kit.Obj("ObjectPool").AddComponent<ObjectPool>();
-            GameObject emitter = Host.Prefab("WallDestroyerEmitter");
-            emitter.tag = "WallDestroyerEmitter";
-            emitter.AddComponent<ParticleSystem>();
-            pool.itemsToPool = new List<ObjectPoolItem> { new ObjectPoolItem { amountToPool = 1, objectToPool = emitter } };
+            LevelScene.Pool();
 
             Transform canvas = Kit.UI("RateCanvas", null).transform;
             RateMenu menu = Kit.Obj("RateMenu").AddComponent<RateMenu>();
@@ -171,18 +168,6 @@ namespace Example
             Kit.Button("BackButton", canvas, menu.BackToStart);
             trigger.AddComponent<RateTrigger>().Holder = menu.Holder;
             Kit.Obj("AskForRate").AddComponent<AskForRate>().time = 1;
-        }
-
-        /// <summary>A laser cube: the beam prefab, impact emitter, light line and muzzle.</summary>
-        static void Laser(GameObject cube)
-        {
-            CubeDestroyerControl laser = cube.AddComponent<CubeDestroyerControl>();
-            laser.laser = Host.Prefab("LaserBeam");
-            Kit.Animator(laser.laser);
-            laser.LaserImpactEmitter = Kit.Obj("LaserImpact", cube.transform).AddComponent<ParticleSystem>();
-            laser.LaserLightEffect = Kit.Obj("LaserLight", cube.transform).AddComponent<LineRenderer>();
-            laser.LaserOutput = Kit.Obj("LaserOutput", cube.transform);
-            laser.LaserOutput.AddComponent<MeshRenderer>();
         }
 
         public static void Stats()

@@ -9,7 +9,7 @@ namespace Example
 {
     public static class StartScene
     {
-        public static readonly string[] Floor =
+        static readonly string[] Floor =
         {
             "#######",
             "#######",

@@ -47,7 +47,6 @@ namespace UnityEngine
             Fire(name);
         }
 
-        public void ResetTrigger(string name) { parameters[name] = false; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
 
@@ -86,7 +85,6 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool loop;
         public bool playOnAwake = true;
-        public bool mute;
         bool playing;
         double startedAt;
 
@@ -103,7 +101,6 @@ namespace UnityEngine
         }
 
         public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
 
         public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
         public void PlayOneShot(AudioClip c, float volumeScale) { Record(c, volume * volumeScale); }
@@ -114,15 +111,11 @@ namespace UnityEngine
         }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 1f);
         public float orthographicSize = 5f;
         public bool orthographic = true;
-        public float fieldOfView = 60f;
-        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
 
         /// <summary>The first enabled, active camera tagged MainCamera.</summary>
         public static Camera main
@@ -140,8 +133,6 @@ namespace UnityEngine
 
         public static int PropertyToID(string name) { return name.GetHashCode(); }
     }
-
-    public class Texture : Object { }
 
     public class Material : Object
     {
@@ -195,14 +186,11 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
 
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[2];
         public Color startColor = Color.white, endColor = Color.white;
-        public float startWidth = 1f, endWidth = 1f;
-        public bool useWorldSpace = true;
 
         public int positionCount
         {
@@ -210,7 +198,6 @@ namespace UnityEngine
             set { Array.Resize(ref points, value); }
         }
         public void SetPosition(int index, Vector3 p) { points[index] = p; }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
     public class ParticleSystemRenderer : Renderer { }
@@ -224,13 +211,10 @@ namespace UnityEngine
         public void Clear() { }
     }
 
-    public enum LightType { Spot, Directional, Point }
-
     public class Light : Behaviour
     {
         public Color color = Color.white;
         public float intensity = 1f;
-        public LightType type = LightType.Directional;
     }
 
     public static class RenderSettings

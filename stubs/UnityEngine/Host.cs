@@ -36,7 +36,6 @@ namespace UnityEngine
         static readonly List<Timer> timers = new List<Timer>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly HashSet<Object> destroyQueue = new HashSet<Object>();
-        static readonly List<GameObject> pendingWake = new List<GameObject>();
         static readonly List<KeyValuePair<string, Action>> buildList = new List<KeyValuePair<string, Action>>();
         static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
         static int deferDepth;
@@ -60,7 +59,6 @@ namespace UnityEngine
 
         public static int ActiveSceneIndex { get; private set; } = -1;
         public static string ActiveSceneName { get; private set; } = "";
-        public static IList<string> BuildList { get { return buildList.Select(b => b.Key).ToList(); } }
 
         public static void AddScene(string name, Action build) { buildList.Add(new KeyValuePair<string, Action>(name, build)); }
 
@@ -77,7 +75,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject go in objects.ToArray()) if (!go.destroyed) DestroyNow(go, true);
-            objects.Clear(); timers.Clear(); coroutines.Clear(); destroyQueue.Clear(); pendingWake.Clear();
+            objects.Clear(); timers.Clear(); coroutines.Clear(); destroyQueue.Clear();
             buildList.Clear();
             Physics.Clear();
             AudioSource.played.Clear();
@@ -129,7 +127,7 @@ namespace UnityEngine
         internal static void Added(Component c)
         {
             GameObject go = c.gameObject;
-            if (deferDepth > 0) { pendingWake.Add(go); return; }
+            if (deferDepth > 0) return;
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null && go.Live && go.activeInHierarchy) Wake(mb);
         }
@@ -159,7 +157,6 @@ namespace UnityEngine
         static void WakePending()
         {
             List<GameObject> gos = objects.Where(g => g.Live && !g.activated).ToList();
-            pendingWake.Clear();
             foreach (GameObject go in gos)
             {
                 if (!go.Live || !go.activeInHierarchy) continue;
@@ -228,8 +225,6 @@ namespace UnityEngine
             }
         }
 
-        internal static MethodInfo FindMethod(Type type, string name) { return FindMethods(type, name).FirstOrDefault(); }
-
         static MethodInfo[] FindMethods(Type type, string name)
         {
             string key = type.FullName + "::" + name;
@@ -290,11 +285,6 @@ namespace UnityEngine
         internal static void CancelInvokes(MonoBehaviour mb, string name)
         {
             timers.RemoveAll(t => ReferenceEquals(t.owner, mb) && t.invokeName != null && (name == null || t.invokeName == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string name)
-        {
-            return timers.Any(t => ReferenceEquals(t.owner, mb) && t.invokeName == name);
         }
 
         static bool OwnerAlive(Component c)
@@ -369,8 +359,6 @@ namespace UnityEngine
                 if (frame < co.resumeFrame || time + 1e-6 < co.resumeTime) continue;
                 Coroutine waited = co.waitFor as Coroutine;
                 if (waited != null && !waited.done) continue;
-                WaitUntil until = co.waitFor as WaitUntil;
-                if (until != null && !until.predicate()) continue;
                 Advance(co);
             }
         }
@@ -507,7 +495,6 @@ namespace UnityEngine
                 RectTransform r = new RectTransform(), sr = (RectTransform)st;
                 go.SwapTransform(r);
                 r.anchoredPosition = sr.anchoredPosition; r.sizeDelta = sr.sizeDelta;
-                r.anchorMin = sr.anchorMin; r.anchorMax = sr.anchorMax; r.pivot = sr.pivot;
             }
             go.transform.localPosition = st.localPosition;
             go.transform.localRotation = st.localRotation;
@@ -578,20 +565,12 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitUntil : YieldInstruction
-    {
-        internal Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-    }
 
     public static class Time
     {
         public static float deltaTime { get; internal set; }
         public static float time { get { return (float)Host.time; } }
         public static int frameCount { get { return Host.frame; } }
-        public static float timeScale = 1f;
     }
 
     public enum KeyCode
@@ -608,7 +587,7 @@ namespace UnityEngine
     public static class Input
     {
         static bool mouseDown, mouseUp;
-        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 
         /// <summary>Set by the host.</summary>
         public static DeviceOrientation deviceOrientation = DeviceOrientation.Portrait;
@@ -618,9 +597,8 @@ namespace UnityEngine
             mouseDown = Host.mouseHeld && !Host.mouseWasHeld;
             mouseUp = !Host.mouseHeld && Host.mouseWasHeld;
             Host.mouseWasHeld = Host.mouseHeld;
-            down.Clear(); up.Clear();
+            down.Clear();
             foreach (KeyCode k in Host.keysHeld) if (!Host.keysWereHeld.Contains(k)) down.Add(k);
-            foreach (KeyCode k in Host.keysWereHeld) if (!Host.keysHeld.Contains(k)) up.Add(k);
             Host.keysWereHeld.Clear();
             Host.keysWereHeld.UnionWith(Host.keysHeld);
         }
@@ -630,9 +608,7 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
         public static bool GetMouseButton(int button) { return button == 0 && Host.mouseWasHeld; }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetKey(KeyCode key) { return Host.keysWereHeld.Contains(key); }
-        public static int touchCount { get { return 0; } }
     }
 
     /// <summary>The screen; the host sets width, height and dpi.</summary>
@@ -645,12 +621,9 @@ namespace UnityEngine
         public static bool autorotateToLandscapeLeft, autorotateToLandscapeRight, autorotateToPortrait = true, autorotateToPortraitUpsideDown;
     }
 
-    public enum RuntimePlatform { IPhonePlayer, Android, LinuxPlayer }
-
     public static class Application
     {
         public static int targetFrameRate = -1;
-        public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
 
         /// <summary>PERSISTENT_DATA_PATH, else a folder of the user's.</summary>
         public static string persistentDataPath
@@ -690,27 +663,16 @@ namespace UnityEngine
         public static void Log(object message) { Console.Out.WriteLine(message); }
         public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogException(Exception e) { Host.LogException(e); }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class PropertyAttribute : Attribute { }
     public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute { }
 }
 
 namespace UnityEngine.SceneManagement
@@ -721,17 +683,11 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; internal set; }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; }
-        public bool allowSceneActivation = true;
-        public float progress { get { return isDone ? 1f : 0.9f; } }
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public static class SceneManager
     {
         public static Scene GetActiveScene() { return new Scene { name = Host.ActiveSceneName, buildIndex = Host.ActiveSceneIndex }; }
-        public static int sceneCountInBuildSettings { get { return Host.BuildList.Count; } }
 
         public static void LoadScene(int sceneBuildIndex) { Host.RequestLoad(sceneBuildIndex, sceneBuildIndex.ToString()); }
         public static void LoadScene(string sceneName) { Host.RequestLoad(Host.SceneIndex(sceneName), sceneName); }

@@ -16,8 +16,6 @@ namespace UnityEngine
     }
 
     public class Canvas : Behaviour { }
-
-    public class Sprite : Object { }
 }
 
 namespace UnityEngine.Events
@@ -46,13 +44,11 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
     {
         public float fillAmount = 1f;
-        public Sprite sprite;
     }
 
     public struct ColorBlock
@@ -65,8 +61,6 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public ColorBlock colors = new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, disabledColor = Color.grey, colorMultiplier = 1f, fadeDuration = 0.1f };
-        public Graphic targetGraphic;
-        public Image image { get { return GetComponent<Image>(); } }
     }
 
     public class Button : Selectable
@@ -78,13 +72,7 @@ namespace UnityEngine.UI
 
     public class CanvasScaler : Behaviour
     {
-        public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-
-        public ScaleMode uiScaleMode = ScaleMode.ScaleWithScreenSize;
-        public ScreenMatchMode screenMatchMode = ScreenMatchMode.MatchWidthOrHeight;
         public float matchWidthOrHeight;
-        public Vector2 referenceResolution = new Vector2(750, 1334);
     }
 }
 
@@ -97,13 +85,6 @@ namespace UnityEngine.Assertions
 
     public static class Assert
     {
-        public static void IsTrue(bool condition) { IsTrue(condition, "Value was False"); }
         public static void IsTrue(bool condition, string message) { if (!condition) throw new AssertionException(message); }
-        public static void IsFalse(bool condition) { IsTrue(!condition, "Value was True"); }
-        public static void IsNotNull(object value) { IsTrue(!IsNull(value), "Value was Null"); }
-        public static void IsNull(object value, string message = "Value was not Null") { IsTrue(IsNull(value), message); }
-        public static void AreEqual<T>(T expected, T actual) { IsTrue(Equals(expected, actual), "Values are not equal: " + expected + " and " + actual); }
-
-        static bool IsNull(object value) { return value == null || (value is Object && (Object)value == null); }
     }
 }
