@@ -398,23 +398,26 @@ public class MenuControl : MonoBehaviour
         //Destroy the player
         GameObject player = GameObject.FindGameObjectWithTag("Player");
 
-        player.GetComponent<Animator>().SetBool("Finished", true);
-
-        yield return new WaitForSeconds(0.583f);
-
-        var emit = ObjectPool.SharedInstance.GetPooledObject("PlayerDieEmitter");
-        if (emit != null)
+        if (player != null)
         {
-            emit.transform.position = player.transform.position;
-            emit.SetActive(true);
+            player.GetComponent<Animator>().SetBool("Finished", true);
 
-            ParticleSystem p = emit.GetComponentInChildren<ParticleSystem>();
-            p.Play();
+            yield return new WaitForSeconds(0.583f);
 
-            MusicManagerControl.Get().GetFloorDestroyer();
+            var emit = ObjectPool.SharedInstance.GetPooledObject("PlayerDieEmitter");
+            if (emit != null)
+            {
+                emit.transform.position = player.transform.position;
+                emit.SetActive(true);
+
+                ParticleSystem p = emit.GetComponentInChildren<ParticleSystem>();
+                p.Play();
+
+                MusicManagerControl.Get().GetFloorDestroyer();
+            }
+
+            Destroy(player);
         }
-
-        Destroy(player);
 
         yield return new WaitForSeconds(1.5f);
 

@@ -127,6 +127,25 @@ public class PermadeathTests
     }
 
     [Fact]
+    public void ADeadlyWallInARunEndsItBackInTheStartScene()
+    {
+        using (Session s = Boot(190))
+        {
+            s.Run("tap", "wait 3");
+            s.Run(Walk("+z +z +z +z -x -x -x +z +z"));
+            s.Run("wait 1", "click StartButton", "wait 4", "swipe 120 120", "wait 4");
+            string order = Game.Get().GetStringForKey("pe_de_ga_le_1");
+            s.Run(Walk("+x -x -z"));
+            string shown = s.Run("wait 6", "screen");
+            Assert.Contains("== StartScene", shown);
+            Assert.Contains("  @......\n  #..w...\n", shown);
+            Assert.Contains("text BestRunText: \"01/12\"", shown);
+            Assert.NotEqual(order, Game.Get().GetStringForKey("pe_de_ga_le_1"));
+            Assert.Equal(0, UnityEngine.Host.ExceptionCount);
+        }
+    }
+
+    [Fact]
     public void TheRulesOfTheOrderTheResultsAndTheStageTables()
     {
         for (int stage = 1; stage <= 4; stage++)
