@@ -76,7 +76,7 @@ namespace Example
                         Input.deviceOrientation = (DeviceOrientation)Enum.Parse(typeof(DeviceOrientation), a[1], true);
                         break;
                     case "screen": Console.Out.Write(ScreenText()); break;
-                    case "inspect": Console.Out.Write(Inspect(a[1])); break;
+                    case "inspect": Console.Out.Write(Inspect(string.Join(" ", a.Skip(1)))); break;
                     case "quit": return false;
                     default: Console.Out.WriteLine("unknown command: " + a[0]); break;
                 }
@@ -128,7 +128,8 @@ namespace Example
             StringBuilder s = new StringBuilder();
             Scene scene = SceneManager.GetActiveScene();
             Camera cam = Camera.main;
-            s.AppendLine("== " + scene.name + " (" + scene.buildIndex + ")" + (cam != null ? " background #" + ColorUtility.ToHtmlStringRGB(cam.backgroundColor) : ""));
+            s.AppendLine("== " + scene.name + " (" + scene.buildIndex + ")" + (cam != null ? " background #" + ColorUtility.ToHtmlStringRGB(cam.backgroundColor) : "")
+                + " orientation " + Screen.orientation);
             foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled && t.GetComponentsInParent<Canvas>().All(c => c.enabled)))
                 s.AppendLine("text " + t.name + ": \"" + t.text + "\"");
             foreach (Button b in UnityEngine.Object.FindObjectsOfType<Button>())
@@ -151,6 +152,7 @@ namespace Example
                 + " position " + go.transform.position + " rotation " + go.transform.eulerAngles + " scale " + go.transform.localScale);
             foreach (Component c in go.GetComponents<Component>())
             {
+                if (c is RectTransform) s.AppendLine("  RectTransform: anchoredPosition=" + ((RectTransform)c).anchoredPosition);
                 if (c is Transform) continue;
                 s.Append("  " + c.GetType().Name + ":");
                 foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))

@@ -40,14 +40,14 @@ namespace Example
         /// <summary>The follow parent "CameraRig" with the child "Main Camera" (Camera, CameraControl).</summary>
         public static CameraControl CameraRig(string colorCode, GameObject player)
         {
-            GameObject rig = Kit.Obj("CameraRig", null, new Vector3(-3, 10, -2));
+            GameObject rig = Kit.Obj("CameraRig", null, new Vector3(-3, 0, -2));
             QBSmoothFollow follow = rig.AddComponent<QBSmoothFollow>();
             follow.m_player = player;
-            GameObject cam = Kit.Obj("Main Camera", rig.transform, Vector3.zero, "MainCamera");
+            GameObject cam = Kit.Obj("Main Camera", rig.transform, new Vector3(0, 10, 0), "MainCamera");
             cam.AddComponent<Camera>();
             CameraControl control = cam.AddComponent<CameraControl>();
             control.ColorCode = colorCode;
-            control.centeredPos = new Vector3(0, 0, 0);
+            control.centeredPos = new Vector3(0, 10, 0);
             return control;
         }
 

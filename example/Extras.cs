@@ -122,7 +122,6 @@ namespace Example
             death.AddComponent<DeathZoneControl>();
             Common.CameraRig("Green", null);
             Common.Light();
-            Kit.Text("LevelIndexText", Kit.UI("GeneratorCanvas", null).transform, "LEVEL " + LevelGeneratorControl.levelIndex.ToString("00"));
         }
 
         /// <summary>LevelGenerator enumerates every valid 4 x 1 board and builds one.</summary>

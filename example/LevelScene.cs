@@ -45,7 +45,7 @@ namespace Example
             startPoint.AddComponent<MeshRenderer>();
             startPoint.AddComponent<StartPointControl>();
 
-            GameObject player = Common.Player(new Vector3(start.x, 0.9f, start.z));
+            GameObject player = Common.Player(Vector3.zero);
             Common.CameraRig(ctx.Level.Colour, player);
             Common.Light();
 

@@ -28,7 +28,7 @@ namespace Example
                 for (int x = 0; x < Floor[row].Length; x++)
                     if (Floor[row][x] == '#') Common.Field(floor.transform, x, Floor.Length - 1 - row, '#');
 
-            GameObject player = Common.Player(HardcoreModeStartScene.PlayerPos);
+            GameObject player = Common.Player(Vector3.zero);
             Common.CameraRig("Start", player);
             Common.Light();
 
@@ -37,7 +37,7 @@ namespace Example
             MainMenu menu = menuObject.AddComponent<MainMenu>();
             Menu = menu;
             menu.player = player;
-            menu.titleTransform = Kit.Text("Title", canvas.transform, "QB").rectTransform;
+            menu.titleTransform = Kit.Text("Title", canvas.transform, "TITLE").rectTransform;
             menu.Holder = Kit.Group("MenuHolder", canvas.transform, 1f);
             Transform holder = menu.Holder.transform;
             Button start = Kit.Button("StartButton", holder, menu.StartGame);

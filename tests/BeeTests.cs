@@ -67,7 +67,7 @@ public class BeeTests
             Assert.Equal("Player", follow.getTarget().name);
             Walk(s, 3);
             Assert.Equal("FamilyCamTrigger", follow.getTarget().name);
-            Assert.Contains("position (-4.00, 10.00, 3.00)", s.Run("wait 5", "inspect CameraRig"));
+            Assert.Contains("position (-4.00, 0.00, 3.00)", s.Run("wait 5", "inspect CameraRig"));
         }
     }
 

@@ -80,7 +80,8 @@ public class ExtrasTests
                 UnityEngine.Random.InitState(seed);
                 s.Run("load LevelGeneratorScene", "wait 0.1");
             }
-            Assert.Contains("text LevelIndexText: \"LEVEL 01\"", s.Run("wait 2.5", "screen"));
+            s.Run("wait 2.5");
+            Assert.Equal(1, LevelGeneratorControl.levelIndex);
             Dictionary<Vector2, char> fields = Board.Letters.Where(p => p.Key != null).ToDictionary(p => new Vector2(p.Key.transform.position.x, p.Key.transform.position.z), p => p.Value);
             Vector3 at = Pos("Player");
             Vector2 start = new Vector2(at.x, at.z), goal = fields.First(p => p.Value == 'F').Key;
@@ -96,7 +97,8 @@ public class ExtrasTests
             List<string> path = new List<string>();
             for (Vector2 p = goal; p != start; p = from[p]) path.Insert(0, Swipes[p - from[p]]);
             foreach (string swipe in path) s.Run(swipe, "wait 0.6");
-            Assert.Contains("text LevelIndexText: \"LEVEL 02\"", s.Run("wait 2.5", "screen"));
+            s.Run("wait 2.5");
+            Assert.Equal(2, LevelGeneratorControl.levelIndex);
         }
     }
 
@@ -113,7 +115,7 @@ public class ExtrasTests
             Assert.Equal(1, loads);
             string shown = s.Run("wait 1.5", "screen");
             Assert.Equal(3, shown.Split("Test\n").Length);
-            Assert.Contains("LEVEL 01", shown);
+            Assert.Equal(1, LevelGeneratorControl.levelIndex);
         }
     }
 
