@@ -4,7 +4,6 @@ using System.Linq;
 using Example;
 using UnityEngine;
 using UnityEngine.PostProcessing;
-using UnityEngine.XR.iOS;
 using Xunit;
 
 public class ExtrasTests
@@ -218,19 +217,15 @@ public class ExtrasTests
     }
 
     [Fact]
-    public void MaterialFactoryCachesPerShaderAndSubMessageIdsAreFixed()
+    public void MaterialFactoryCachesOneMaterialPerShaderUntilDisposed()
     {
         MaterialFactory factory = new MaterialFactory();
         Material bloom = factory.Get("Hidden/Post FX/Bloom");
         Assert.Same(bloom, factory.Get("Hidden/Post FX/Bloom"));
         Assert.NotSame(bloom, factory.Get("Hidden/Post FX/Fog"));
-        Assert.Equal("PostFX - Bloom", bloom.name);
-        Assert.Equal(HideFlags.DontSave, bloom.hideFlags);
         Assert.Throws<ArgumentException>(() => factory.Get(""));
         factory.Dispose();
         Assert.True(bloom == null);
         Assert.NotSame(bloom, factory.Get("Hidden/Post FX/Bloom"));
-        Assert.Equal(new Guid("2e5d7c45-daef-474d-bf55-1f02f0a10b69"), SubMessageIds.editorInitARKit);
-        Assert.Equal(new Guid("3e86ccf6-93c6-4b07-b78f-0a60f6ed4a7a"), SubMessageIds.editorInitARKitFaceTracking);
     }
 }

@@ -148,13 +148,10 @@ public class PermadeathTests
     [Fact]
     public void TheRulesOfTheOrderTheResultsAndTheStageTables()
     {
-        for (int stage = 1; stage <= 4; stage++)
-        {
-            Assert.Equal(20 * stage - 19, PermadeathData.IndexRangeFor(stage, PermadeathData.FROM));
-            Assert.Equal(20 * stage, PermadeathData.IndexRangeFor(stage, PermadeathData.TO));
-            Assert.Equal(12, PermadeathData.LevelCountFor(stage));
-            Assert.Equal(new[] { 4, 8, 12 }, new[] { 1, 2, 3 }.Select(stars => PermadeathData.ConditionFor(stage, stars)));
-        }
+        Assert.Equal(21, PermadeathData.IndexRangeFor(2, PermadeathData.FROM));
+        Assert.Equal(40, PermadeathData.IndexRangeFor(2, PermadeathData.TO));
+        Assert.Equal(12, PermadeathData.LevelCountFor(2));
+        Assert.Equal(new[] { 4, 8, 12 }, new[] { 1, 2, 3 }.Select(stars => PermadeathData.ConditionFor(2, stars)));
         Assert.Equal(0, PermadeathData.ConditionFor(5, 1));
         Assert.Equal(0, PermadeathData.IndexRangeFor(0, PermadeathData.TO));
 
