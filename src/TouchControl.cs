@@ -164,7 +164,10 @@ public class TouchControl : MonoBehaviour {
         bool targetFieldWalkable = checkTargetField(dir);
         if (targetFieldWalkable)
         {   
-            if (UndoManager.Get() != null) UndoManager.Get().NewUndoStep();
+            if (UndoManager.Get() != null)
+            {
+                UndoManager.Get().NewUndoStep();
+            }
 
             //move player in target
             Vector3 targetPos = transform.parent.position;
