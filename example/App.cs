@@ -1,7 +1,8 @@
 /*
- * The host's build list: scene 0 "lib", the levels 1-80 from the levels file, then StartScene
- * (81), LevelSelectNew, SettingsScene, AboutScene, RateScene, Level_Bee_01_f (86), InvadersScene,
- * LevelGeneratorScene, LevelEnumeratorScene, StatsScene and WheelExample (91). Boot registers them and loads scene 0, as the player does at launch.
+ * The host's build list: scene 0 "lib", the levels 1-80 from the levels file, then StartScene (81),
+ * LevelSelectNew, SettingsScene, AboutScene, RateScene, Level_Bee_01_f (86), InvadersScene,
+ * LevelGeneratorScene, LevelEnumeratorScene, StatsScene and WheelExample (91). Boot registers them
+ * and loads scene 0, as the player does at launch.
  */
 using System;
 using System.IO;

@@ -109,10 +109,7 @@ namespace Example
         /// <summary>A hidden trigger volume over the path at z.</summary>
         static GameObject Trigger(Transform level, string name, int z)
         {
-            GameObject go = Kit.Obj(name, level, new Vector3(-1, 1, z));
-            Kit.Box(go, true);
-            go.AddComponent<MeshRenderer>();
-            return go;
+            return Kit.Trigger(name, level, new Vector3(-1, 1, z));
         }
 
         static void Warp(Transform level, int z, int state, Transform stage)

@@ -112,7 +112,8 @@ namespace Example
             Host.Step(App.Frame);
         }
 
-        /// <summary>Interactable, and no CanvasGroup above it blocks it (as Unity's event system does).</summary>
+        /// <summary>Interactable, and no CanvasGroup above it blocks it (as Unity's event system
+        /// does).</summary>
         static bool Pressable(Button b)
         {
             for (Transform t = b.transform; t != null; t = t.parent)

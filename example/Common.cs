@@ -9,7 +9,8 @@ namespace Example
 {
     public static class Common
     {
-        /// <summary>PlayerContainer > Player: TouchControl, Animator, BoxCollider, kinematic Rigidbody, layer 9.</summary>
+        /// <summary>PlayerContainer > Player: TouchControl, Animator, BoxCollider, kinematic
+        /// Rigidbody, layer 9.</summary>
         public static GameObject Player(Vector3 position, bool playIntro = true)
         {
             GameObject container = Kit.Obj("PlayerContainer", null, position, "PlayerContainer");
@@ -37,7 +38,8 @@ namespace Example
             return player;
         }
 
-        /// <summary>The follow parent "CameraRig" with the child "Main Camera" (Camera, CameraControl).</summary>
+        /// <summary>The follow parent "CameraRig" with the child "Main Camera" (Camera,
+        /// CameraControl).</summary>
         public static CameraControl CameraRig(string colorCode, GameObject player)
         {
             GameObject rig = Kit.Obj("CameraRig", null, new Vector3(-3, 0, -2));
@@ -51,7 +53,8 @@ namespace Example
             return control;
         }
 
-        /// <summary>A plain field: a pivot at (x,0,z) with a child cube (collider, CubeControl, animator, renderer).</summary>
+        /// <summary>A plain field: a pivot at (x,0,z) with a child cube (collider, CubeControl,
+        /// animator, renderer).</summary>
         public static GameObject Field(Transform parent, int x, int z, char letter, string tag = "RegularField")
         {
             GameObject pivot = Kit.Obj("Field_" + x + "_" + z, parent, new Vector3(x, 0, z));

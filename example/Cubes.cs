@@ -1,9 +1,8 @@
 /*
  * The special cubes of the levels file (letters other than . # S F X E): each field cube gets its
  * letter's script and the children, prefabs and placeholder effects that script uses. Finish pairs
- * the portals in reading order and wires the gates (see the README's letter table). GateFade and
- * KeyCamera are the host's own parts: the gate's fade-out clip, and the wiring of a key to the
- * camera rig that is built after the fields.
+ * the portals in reading order and wires the gates (see the README's letter table). GateFade is
+ * the host's own part: the gate's fade-out clip. LevelScene gives the keys the camera rig.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -65,19 +64,18 @@ namespace Example
                     portal.shine.transform.localScale = new Vector3(1, 0, 1);
                     portal.shine.AddComponent<MeshRenderer>();
                     portal.effect = Kit.Obj("PortalEffect", cube.transform).AddComponent<ParticleSystem>();
-                    portal.trigger = Volume("PortalTrigger", cube.transform, 3f).AddComponent<PortalTriggerControl>();
+                    portal.trigger = Kit.Trigger("PortalTrigger", cube.transform, Vector3.up, 3f).AddComponent<PortalTriggerControl>();
                     portal.trigger.portal = portal;
                     portal.trigger.portalOn = Color.white;
                     portal.trigger.portalOff = Color.grey;
                     ctx.Portals.Add(cube);
                     return true;
                 case 'K':
-                    // A camera trigger around the key makes the camera follow the player, the target
-                    // Gate02Control returns the camera to.
+                    // A camera trigger around the key makes the camera follow the player, the
+                    // target Gate02Control returns the camera to.
                     cube = Common.Field(parent, x, z, c, "GateCube");
                     cube.AddComponent<Gate02Control>();
-                    cube.AddComponent<KeyCamera>();
-                    CamTrigger follow = Volume("KeyCamTrigger", cube.transform, 3f).AddComponent<CamTrigger>();
+                    CamTrigger follow = Kit.Trigger("KeyCamTrigger", cube.transform, Vector3.up, 3f).AddComponent<CamTrigger>();
                     follow.objectsToHide = follow.objectsToShow = new GameObject[0];
                     return true;
                 case 'G':
@@ -166,15 +164,6 @@ namespace Example
             prefab.AddComponent<ParticleSystemRenderer>();
             return prefab;
         }
-
-        /// <summary>A trigger volume with a mesh one unit above a field cube, reaching its neighbours.</summary>
-        static GameObject Volume(string name, Transform cube, float size)
-        {
-            GameObject volume = Kit.Obj(name, cube, Vector3.up);
-            Kit.Box(volume, true, size);
-            volume.AddComponent<MeshRenderer>();
-            return volume;
-        }
     }
 
     /// <summary>The end of a gate's fade-out clip: the gate is gone and no longer blocks.</summary>
@@ -183,15 +172,6 @@ namespace Example
         public void FadedOut()
         {
             gameObject.SetActive(false);
-        }
-    }
-
-    /// <summary>Gives a key field's Gate02Control the camera rig, built after the fields.</summary>
-    public class KeyCamera : MonoBehaviour
-    {
-        void Awake()
-        {
-            GetComponent<Gate02Control>().cam = FindObjectOfType<QBSmoothFollow>();
         }
     }
 }

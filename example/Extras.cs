@@ -22,7 +22,8 @@ namespace Example
 
     public static class Extras
     {
-        /// <summary>Two rows: plain fields at z 0 (start x 2), at z 1 laser cubes in the enemy rows x -1, 1, 3, 5 and deadly walls dropping in between.</summary>
+        /// <summary>Two rows: plain fields at z 0 (start x 2), at z 1 laser cubes in the enemy rows
+        /// x -1, 1, 3, 5 and deadly walls dropping in between.</summary>
         public static void Invaders()
         {
             Board.Letters.Clear();
@@ -37,9 +38,7 @@ namespace Example
                     continue;
                 }
                 Common.Field(floor, x, 1, '#');
-                GameObject wall = Kit.Obj("LaserWall_" + x, floor, new Vector3(x, 1, 1));
-                Kit.Box(wall, true);
-                wall.AddComponent<MeshRenderer>();
+                GameObject wall = Kit.Trigger("LaserWall_" + x, floor, new Vector3(x, 1, 1));
                 wall.AddComponent<Wall>();
                 wall.AddComponent<WallController>().Laser = Kit.Obj("WallLaser", wall.transform).AddComponent<ParticleSystem>();
             }
@@ -55,7 +54,7 @@ namespace Example
             canvas.AddComponent<Canvas>();
             canvas.AddComponent<CanvasScaler>().matchWidthOrHeight = 1f;
             canvas.AddComponent<IPhoneX_Hack>();
-            Menu(canvas.transform);
+            LevelScene.MenuButtons(canvas.transform, false);
 
             EnemySpawner spawner = Kit.Obj("EnemySpawner").AddComponent<EnemySpawner>();
             spawner.KillCounter = Kit.Text("KillCounter", canvas.transform, "- 000 -");
@@ -76,21 +75,8 @@ namespace Example
             spawner.newShipParts = new[] { Kit.Obj("ShipPartNew", ship, new Vector3(0, -3, -1)).transform };
         }
 
-        /// <summary>The part of the in-level menu that MenuControl and Wall use.</summary>
-        static void Menu(Transform canvas)
-        {
-            MenuControl menu = Kit.Obj("MenuControl").AddComponent<MenuControl>();
-            menu.ReloadBtn = Kit.Button("ReloadButton", canvas, menu.levelRestart);
-            menu.ReloadBtn.tag = "RestartButton";
-            menu.levelSelectIngame = Kit.Button("LevelSelectButton", canvas, menu.ShowLevelSelect).gameObject;
-            menu.BackBtn = Kit.Button("BackButton", canvas, menu.BackToStart);
-            menu.FailBtn = Kit.Button("FailButton", canvas, menu.FailedBackToStart);
-            menu.LevelNumberLabel = Kit.Text("LevelText", canvas);
-            menu.LevelNumberLabelHardcore = Kit.Text("HardcoreLevelText", canvas);
-            menu.StepCounter = Kit.UI("StepCounter", canvas);
-        }
-
-        /// <summary>A field prefab (pivot > cube as Common.Field makes it) whose copies draw on the board; returns the cube.</summary>
+        /// <summary>A field prefab (pivot > cube as Common.Field makes it) whose copies draw on the
+        /// board; returns the cube.</summary>
         static GameObject FieldPrefab(string name, char letter, string tag)
         {
             GameObject cube = Common.Field(Host.Prefab(name).transform, 0, 0, letter, tag);
@@ -99,7 +85,8 @@ namespace Example
             return cube;
         }
 
-        /// <summary>LevelGeneratorControl builds a random board around a final cube; the player prefab is its start cube.</summary>
+        /// <summary>LevelGeneratorControl builds a random board around a final cube; the player
+        /// prefab is its start cube.</summary>
         public static void Generator()
         {
             Board.Letters.Clear();
@@ -140,7 +127,8 @@ namespace Example
             Kit.Obj("Main Camera", null, new Vector3(-3, 10, -2), "MainCamera").AddComponent<Camera>();
         }
 
-        /// <summary>A wheel with a rigidbody that the arrow keys spin; its renderer shows the motion amount.</summary>
+        /// <summary>A wheel with a rigidbody that the arrow keys spin; its renderer shows the
+        /// motion amount.</summary>
         public static void Wheel()
         {
             Board.Letters.Clear();
@@ -163,7 +151,8 @@ namespace Example
             if (level == 1) Tutorials(player);
         }
 
-        /// <summary>The start scene's title cube, the cubes that move out of the title and a star that glides away.</summary>
+        /// <summary>The start scene's title cube, the cubes that move out of the title and a star
+        /// that glides away.</summary>
         static void Title()
         {
             GameObject title = Kit.Obj("TitleCube", null, new Vector3(3, 3, 6));
@@ -183,7 +172,8 @@ namespace Example
             star.gameObject.AddComponent<StarAnimationControl>().m_targetObject = target.gameObject;
         }
 
-        /// <summary>Level 1: the swipe hint, the goal hint that pulses once the player rolled off the start, and the restart hint when the player dies.</summary>
+        /// <summary>Level 1: the swipe hint, the goal hint that pulses once the player rolled off
+        /// the start, and the restart hint when the player dies.</summary>
         static void Tutorials(GameObject player)
         {
             Transform canvas = Kit.UI("TutorialCanvas", null).transform;
@@ -191,14 +181,13 @@ namespace Example
             Kit.Text("SwipeHintText", swipe.transform, "SWIPE TO ROLL");
             swipe.gameObject.AddComponent<Tutorial>().Holder = swipe;
 
-            // The trigger is a camera trigger volume beside the start that hides itself when the player enters it.
+            // The trigger is a camera trigger volume beside the start that hides itself when the
+            // player enters it.
             Vector3 start = player.transform.position;
             GameObject next = Board.Letters.Keys.FirstOrDefault(f => Board.Letters[f] == '#' && Mathf.Abs(f.transform.position.x - start.x) + Mathf.Abs(f.transform.position.z - start.z) == 1f);
             if (next != null)
             {
-                GameObject volume = Kit.Obj("HintTrigger", null, next.transform.position + Vector3.up);
-                Kit.Box(volume, true, 0.8f);
-                volume.AddComponent<MeshRenderer>();
+                GameObject volume = Kit.Trigger("HintTrigger", null, next.transform.position + Vector3.up, 0.8f);
                 CamTrigger trigger = volume.AddComponent<CamTrigger>();
                 trigger.followMode = 0;
                 trigger.objectsToHide = new[] { volume };

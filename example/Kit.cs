@@ -60,7 +60,8 @@ namespace Example
             return cg;
         }
 
-        /// <summary>An Animator whose events stand in for its clips: (parameter, delay, message) triples.</summary>
+        /// <summary>An Animator whose events stand in for its clips: (parameter, delay, message)
+        /// triples.</summary>
         public static Animator Animator(GameObject go, params object[] events)
         {
             Animator a = go.AddComponent<Animator>();
@@ -75,6 +76,15 @@ namespace Example
             c.isTrigger = trigger;
             c.size = Vector3.one * size;
             return c;
+        }
+
+        /// <summary>An object with a trigger box and a mesh renderer.</summary>
+        public static GameObject Trigger(string name, Transform parent, Vector3 position, float size = 1f)
+        {
+            GameObject go = Obj(name, parent, position);
+            Box(go, true, size);
+            go.AddComponent<MeshRenderer>();
+            return go;
         }
 
         /// <summary>Gives every AudioClip field of a script a named placeholder clip.</summary>

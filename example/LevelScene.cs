@@ -46,7 +46,8 @@ namespace Example
             startPoint.AddComponent<StartPointControl>();
 
             GameObject player = Common.Player(Vector3.zero);
-            Common.CameraRig(ctx.Level.Colour, player);
+            QBSmoothFollow rig = Common.CameraRig(ctx.Level.Colour, player).transform.parent.GetComponent<QBSmoothFollow>();
+            foreach (Gate02Control key in container.GetComponentsInChildren<Gate02Control>()) key.cam = rig;
             Common.Light();
 
             StarConditionControl stars = Kit.Obj("StarCondition", null, Vector3.zero, "StarCondition").AddComponent<StarConditionControl>();
@@ -58,7 +59,8 @@ namespace Example
             Extras.Decorate(number, player);
         }
 
-        /// <summary>What undo puts back: move cubes, broken cubes and the fields next to a switcher.</summary>
+        /// <summary>What undo puts back: move cubes, broken cubes and the fields next to a
+        /// switcher.</summary>
         static void UndoParts(Transform container)
         {
             foreach (KeyValuePair<GameObject, char> p in Board.Letters)
@@ -120,6 +122,23 @@ namespace Example
             }
         }
 
+        /// <summary>The MenuControl with the buttons and labels that it and Wall use (the undo
+        /// button in levels).</summary>
+        public static MenuControl MenuButtons(Transform canvas, bool undo)
+        {
+            MenuControl menu = Kit.Obj("MenuControl").AddComponent<MenuControl>();
+            menu.ReloadBtn = Kit.Button("ReloadButton", canvas, menu.levelRestart);
+            menu.ReloadBtn.tag = "RestartButton";
+            menu.levelSelectIngame = Kit.Button("LevelSelectButton", canvas, menu.ShowLevelSelect).gameObject;
+            if (undo) Kit.Button("UndoButton", canvas, menu.PerformeUndo);
+            menu.BackBtn = Kit.Button("BackButton", canvas, menu.BackToStart);
+            menu.FailBtn = Kit.Button("FailButton", canvas, menu.FailedBackToStart);
+            menu.LevelNumberLabel = Kit.Text("LevelText", canvas);
+            menu.LevelNumberLabelHardcore = Kit.Text("HardcoreLevelText", canvas);
+            menu.StepCounter = Kit.UI("StepCounter", canvas);
+            return menu;
+        }
+
         static void Menu(GameObject player)
         {
             GameObject canvas = Kit.UI("IngameCanvas", null);
@@ -129,29 +148,19 @@ namespace Example
             intro.player = player.GetComponent<Animator>();
             intro.FadeOutObjects = new[] { canvas };
 
-            MenuControl menu = Kit.Obj("MenuControl").AddComponent<MenuControl>();
+            MenuControl menu = MenuButtons(canvas.transform, true);
             intro.startButton = intro.levelSelectButton = intro.socialMediaButton = intro.aboutButton = canvas;
             menu.canvasGroup = canvas;
             menu.jubelTexte = new[] { "GREAT", "WELL DONE", "AWESOME", "PERFECT" };
-            menu.ReloadBtn = Kit.Button("ReloadButton", canvas.transform, menu.levelRestart);
-            menu.ReloadBtn.tag = "RestartButton";
-            menu.levelSelectIngame = Kit.Button("LevelSelectButton", canvas.transform, menu.ShowLevelSelect).gameObject;
-            Kit.Button("UndoButton", canvas.transform, menu.PerformeUndo);
-            menu.BackBtn = Kit.Button("BackButton", canvas.transform, menu.BackToStart);
-            menu.FailBtn = Kit.Button("FailButton", canvas.transform, menu.FailedBackToStart);
-            Text label = Kit.Text("LevelText", canvas.transform);
-            label.gameObject.AddComponent<InitLevelTextControl>();
-            menu.LevelNumberLabel = label;
-            menu.LevelNumberLabelHardcore = Kit.Text("HardcoreLevelText", canvas.transform);
+            menu.LevelNumberLabel.gameObject.AddComponent<InitLevelTextControl>();
 
-            GameObject counter = Kit.UI("StepCounter", canvas.transform);
+            GameObject counter = menu.StepCounter;
             counter.AddComponent<Text>();
             StepCounter steps = counter.AddComponent<StepCounter>();
             steps.Star1 = Kit.Image("StepStar1", counter.transform);
             steps.Star2 = Kit.Image("StepStar2", counter.transform);
             steps.Star3 = Kit.Image("StepStar3", counter.transform);
             steps.LightColor = Color.white;
-            menu.StepCounter = counter;
 
             Button shot = Kit.Button("ScreenshotButton", canvas.transform, null);
             Screenshot screenshot = shot.gameObject.AddComponent<Screenshot>();

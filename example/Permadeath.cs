@@ -15,9 +15,8 @@ namespace Example
     public static class Permadeath
     {
         /// <summary>Adds the permadeath area to the start scene's floor and canvas.</summary>
-        public static void BuildArea(Transform floor, GameObject player, Transform canvas)
+        public static void BuildArea(Transform floor, GameObject player, Transform canvas, MainMenu menu)
         {
-            MainMenu menu = StartScene.Menu;
             Text title = menu.titleTransform.GetComponent<Text>();
             Text subTitle = Kit.Text("SubTitle", canvas, "PUZZLE");
             HardcoreUI ui = Panel(menu.HardcoreUI);
@@ -83,7 +82,8 @@ namespace Example
             }
         }
 
-        /// <summary>The HardcoreUI panel: stage, best and current run texts, three stars, the progress ring.</summary>
+        /// <summary>The HardcoreUI panel: stage, best and current run texts, three stars, the
+        /// progress ring.</summary>
         static HardcoreUI Panel(GameObject go)
         {
             go.AddComponent<Canvas>();

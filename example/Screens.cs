@@ -131,7 +131,8 @@ namespace Example
             about.moveDuration = 30f;
         }
 
-        /// <summary>Floor 0..3 on z 0: start, laser (L), a wall (X) over x 2, the rate cube (R) up at x 3.</summary>
+        /// <summary>Floor 0..3 on z 0: start, laser (L), a wall (X) over x 2, the rate cube (R) up
+        /// at x 3.</summary>
         public static void Rate()
         {
             Board.Letters.Clear();
@@ -146,9 +147,7 @@ namespace Example
             Board.Mark(wall, 'X');
             Transform rateCube = Kit.Obj("RateCube", board, new Vector3(3, 4, 0)).transform;
             Common.Field(rateCube, 0, 0, 'R');
-            GameObject trigger = Kit.Obj("RateTrigger", rateCube, Vector3.up);
-            Kit.Box(trigger, true);
-            trigger.AddComponent<MeshRenderer>();
+            GameObject trigger = Kit.Trigger("RateTrigger", rateCube, Vector3.up);
             RateManager manager = Kit.Obj("RateManager").AddComponent<RateManager>();
             manager.walls = new[] { wall };
             manager.RateCube = rateCube;
@@ -180,7 +179,8 @@ namespace Example
             Kit.Button("BackButton", canvas, stats.LoadStartScene);
         }
 
-        /// <summary>The Main Camera of a menu screen, with CameraControl's fly-in and fade when asked.</summary>
+        /// <summary>The Main Camera of a menu screen, with CameraControl's fly-in and fade when
+        /// asked.</summary>
         static void MenuCamera(bool control)
         {
             GameObject cam = Kit.Obj("Main Camera", null, Vector3.zero, "MainCamera");

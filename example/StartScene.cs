@@ -18,8 +18,6 @@ namespace Example
             "#######",
         };
 
-        public static MainMenu Menu;
-
         public static void Build()
         {
             Board.Letters.Clear();
@@ -35,7 +33,6 @@ namespace Example
             GameObject canvas = Kit.UI("MenuCanvas", null);
             GameObject menuObject = Kit.Obj("MainMenu");
             MainMenu menu = menuObject.AddComponent<MainMenu>();
-            Menu = menu;
             menu.player = player;
             menu.titleTransform = Kit.Text("Title", canvas.transform, "TITLE").rectTransform;
             menu.Holder = Kit.Group("MenuHolder", canvas.transform, 1f);
@@ -50,7 +47,7 @@ namespace Example
             Kit.Text("ExitQuestion", menu.AndroidHolder.transform, "EXIT GAME?");
             Kit.Button("ExitButton", menu.AndroidHolder.transform, menu.ExitGame);
             menu.HardcoreUI = Kit.UI("HardcoreUI", canvas.transform);
-            Permadeath.BuildArea(floor.transform, player, canvas.transform);
+            Permadeath.BuildArea(floor.transform, player, canvas.transform, menu);
             Extras.Decorate(0, player);
         }
     }
