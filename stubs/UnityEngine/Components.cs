@@ -31,8 +31,6 @@ namespace UnityEngine
         }
 
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
-        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
 
         public void SetBool(string name, bool value)
         {
@@ -46,9 +44,6 @@ namespace UnityEngine
             parameters[name] = true;
             Fire(name);
         }
-
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
 
         /// <summary>The parameters that are true now (for the host's inspect).</summary>
         public IEnumerable<string> TrueParameters { get { return parameters.Where(p => p.Value is bool && (bool)p.Value).Select(p => p.Key); } }
@@ -137,7 +132,6 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-        readonly Dictionary<int, Color> colors = new Dictionary<int, Color>();
 
         public Shader shader;
         public Color color = Color.white;
@@ -149,15 +143,11 @@ namespace UnityEngine
             color = source.color;
             name = source.name;
             floats = new Dictionary<int, float>(source.floats);
-            colors = new Dictionary<int, Color>(source.colors);
         }
 
-        public void SetFloat(string name, float value) { floats[Shader.PropertyToID(name)] = value; }
         public void SetFloat(int id, float value) { floats[id] = value; }
         public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
         public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
-        public void SetColor(string name, Color value) { if (name == "_Color") color = value; colors[Shader.PropertyToID(name)] = value; }
-        public Color GetColor(string name) { Color c; return name == "_Color" ? color : colors.TryGetValue(Shader.PropertyToID(name), out c) ? c : Color.black; }
     }
 
     public class Renderer : Component
@@ -180,9 +170,6 @@ namespace UnityEngine
             set { sharedMaterial = value; ownMaterial = true; }
         }
         bool ownMaterial;
-
-        public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -190,7 +177,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[2];
-        public Color startColor = Color.white, endColor = Color.white;
 
         public int positionCount
         {
@@ -208,7 +194,6 @@ namespace UnityEngine
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = true; }
         public void Stop() { playing = false; }
-        public void Clear() { }
     }
 
     public class Light : Behaviour

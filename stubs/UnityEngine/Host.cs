@@ -54,9 +54,6 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by scripts so far (each is logged, as Unity logs it).</summary>
         public static int ExceptionCount { get; private set; }
 
-        /// <summary>Called after a scene was built and woken (name, build index).</summary>
-        public static event Action<string, int> SceneLoaded;
-
         public static int ActiveSceneIndex { get; private set; } = -1;
         public static string ActiveSceneName { get; private set; } = "";
 
@@ -82,7 +79,6 @@ namespace UnityEngine
             deferDepth = 0; pendingScene = -1; time = 0; frame = 0;
             mouseHeld = mouseWasHeld = false; keysHeld.Clear(); keysWereHeld.Clear();
             ActiveSceneIndex = -1; ActiveSceneName = ""; QuitRequested = false; ExceptionCount = 0;
-            SceneLoaded = null;
             Time.deltaTime = 0;
         }
 
@@ -143,7 +139,7 @@ namespace UnityEngine
         }
 
         /// <summary>Runs build() with Awake/OnEnable held back until every object it made is wired.</summary>
-        public static void Build(Action build)
+        static void Build(Action build)
         {
             deferDepth++;
             try { build(); }
@@ -446,7 +442,6 @@ namespace UnityEngine
             ActiveSceneIndex = index;
             ActiveSceneName = buildList[index].Key;
             Build(buildList[index].Value);
-            if (SceneLoaded != null) SceneLoaded(ActiveSceneName, index);
             RunStarts();
         }
 
@@ -455,14 +450,7 @@ namespace UnityEngine
         internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             Component comp = original as Component;
-            GameObject src = comp != null ? comp.gameObject : original as GameObject;
-            if (src == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, new Dictionary<Object, Object>(), true);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject src = comp != null ? comp.gameObject : (GameObject)original;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject result = null;
             Build(() =>
@@ -570,16 +558,9 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get { return (float)Host.time; } }
-        public static int frameCount { get { return Host.frame; } }
     }
 
-    public enum KeyCode
-    {
-        None, Backspace, Tab, Return, Escape, Space,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow, DownArrow, RightArrow, LeftArrow
-    }
+    public enum KeyCode { None, Escape, UpArrow, DownArrow }
 
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
@@ -663,7 +644,6 @@ namespace UnityEngine
         public static void Log(object message) { Console.Out.WriteLine(message); }
         public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
-        public static void LogException(Exception e) { Host.LogException(e); }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -1,9 +1,9 @@
 /*
  * Stand-in for Unity's UI, events and assertions (not Unity): CanvasGroup, Canvas, Text, Image,
  * Button with its onClick event (the host wires it to the scripts' handlers and invokes it on a
- * click), CanvasScaler, UnityEvent and Assert. They keep their values; nothing is drawn.
+ * click), CanvasScaler, UnityEvent and an empty Assert (the scripts only import its namespace).
+ * They keep their values; nothing is drawn.
  */
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -26,8 +26,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 }
@@ -53,14 +51,13 @@ namespace UnityEngine.UI
 
     public struct ColorBlock
     {
-        public Color normalColor, highlightedColor, pressedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
+        public Color disabledColor;
     }
 
     public class Selectable : Behaviour
     {
         public bool interactable = true;
-        public ColorBlock colors = new ColorBlock { normalColor = Color.white, highlightedColor = Color.white, pressedColor = Color.white, disabledColor = Color.grey, colorMultiplier = 1f, fadeDuration = 0.1f };
+        public ColorBlock colors = new ColorBlock { disabledColor = Color.grey };
     }
 
     public class Button : Selectable
@@ -78,13 +75,6 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.Assertions
 {
-    public class AssertionException : Exception
-    {
-        public AssertionException(string message) : base(message) { }
-    }
-
-    public static class Assert
-    {
-        public static void IsTrue(bool condition, string message) { if (!condition) throw new AssertionException(message); }
-    }
+    /// <summary>Empty: the scripts only import this namespace.</summary>
+    public static class Assert { }
 }
