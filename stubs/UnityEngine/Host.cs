@@ -176,7 +176,7 @@ namespace UnityEngine
                 else
                 {
                     if (mb.enabled && mb.awoken) Call(mb, "OnDisable", null, false);
-                    StopCoroutine(mb, null, null);
+                    StopCoroutine(mb, null);
                     CancelInvokes(mb, null);
                 }
             }
@@ -296,19 +296,19 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = mb, root = routine };
+            Coroutine co = new Coroutine { owner = mb };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
             return co;
         }
 
-        internal static void StopCoroutine(MonoBehaviour mb, Coroutine co, IEnumerator routine)
+        internal static void StopCoroutine(MonoBehaviour mb, Coroutine co)
         {
             foreach (Coroutine c in coroutines.ToArray())
             {
                 if (!ReferenceEquals(c.owner, mb)) continue;
-                if ((co == null && routine == null) || ReferenceEquals(c, co) || ReferenceEquals(c.root, routine))
+                if (co == null || ReferenceEquals(c, co))
                 {
                     c.done = true;
                     coroutines.Remove(c);

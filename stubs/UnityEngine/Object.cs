@@ -157,8 +157,6 @@ namespace UnityEngine
             if (was != activeInHierarchy) Host.ActiveChanged(this, !was);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value)
         {
@@ -191,13 +189,10 @@ namespace UnityEngine
         public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInParent<T>() { return m_gameObject.GetComponentsInParent<T>(); }
         public bool CompareTag(string t) { return m_gameObject.tag == t; }
-        public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -222,7 +217,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal IEnumerator root;
         internal object waitFor;
         internal int resumeFrame;
         internal double resumeTime;
@@ -236,9 +230,8 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) { Host.Schedule(this, time, () => Host.Call(this, methodName, null, false), methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Host.StopCoroutine(this, routine, null); }
-        public void StopCoroutine(IEnumerator routine) { Host.StopCoroutine(this, null, routine); }
-        public void StopAllCoroutines() { Host.StopCoroutine(this, null, null); }
+        public void StopCoroutine(Coroutine routine) { Host.StopCoroutine(this, routine); }
+        public void StopAllCoroutines() { Host.StopCoroutine(this, null); }
     }
 
     public class Transform : Component, IEnumerable

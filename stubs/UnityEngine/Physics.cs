@@ -17,7 +17,6 @@ namespace UnityEngine
     {
         public Vector3 min, max;
         public Bounds(Vector3 center, Vector3 size) { min = center - size * 0.5f; max = center + size * 0.5f; }
-        public Vector3 center { get { return (min + max) * 0.5f; } }
 
         internal bool Overlaps(Bounds o)
         {
