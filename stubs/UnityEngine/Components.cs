@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 
 namespace UnityEngine
@@ -209,43 +208,23 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
+        // A 1x1 white RGB PNG: signature, IHDR, IDAT, IEND.
+        static readonly byte[] blank =
+        {
+            137, 80, 78, 71, 13, 10, 26, 10,
+            0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 1, 0, 0, 0, 1, 8, 2, 0, 0, 0, 144, 119, 83, 222,
+            0, 0, 0, 12, 73, 68, 65, 84, 120, 218, 99, 248, 255, 255, 63, 0, 5, 254, 2, 254, 51, 18, 149, 20,
+            0, 0, 0, 0, 73, 69, 78, 68, 174, 66, 96, 130
+        };
+
         /// <summary>Writes a blank 1x1 white PNG at the path: there is no renderer.</summary>
         public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
 
         public static void CaptureScreenshot(string filename, int superSize)
         {
-            byte[] raw = { 0, 255, 255, 255 };
-            MemoryStream z = new MemoryStream();
-            using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true)) zs.Write(raw, 0, raw.Length);
-            MemoryStream png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-            Chunk(png, "IHDR", new byte[] { 0, 0, 0, 1, 0, 0, 0, 1, 8, 2, 0, 0, 0 });
-            Chunk(png, "IDAT", z.ToArray());
-            Chunk(png, "IEND", new byte[0]);
-            string dir = Path.GetDirectoryName(Path.GetFullPath(filename));
-            Directory.CreateDirectory(dir);
-            File.WriteAllBytes(filename, png.ToArray());
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(filename)));
+            File.WriteAllBytes(filename, blank);
             Debug.Log("Screenshot written: " + filename);
-        }
-
-        static void Chunk(Stream s, string type, byte[] data)
-        {
-            byte[] t = System.Text.Encoding.ASCII.GetBytes(type);
-            Big(s, (uint)data.Length);
-            s.Write(t, 0, 4);
-            s.Write(data, 0, data.Length);
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in t.Concat(data))
-            {
-                crc ^= b;
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-            }
-            Big(s, crc ^ 0xFFFFFFFF);
-        }
-
-        static void Big(Stream s, uint v)
-        {
-            s.WriteByte((byte)(v >> 24)); s.WriteByte((byte)(v >> 16)); s.WriteByte((byte)(v >> 8)); s.WriteByte((byte)v);
         }
     }
 }
