@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 
 namespace UnityEngine
@@ -31,8 +30,6 @@ namespace UnityEngine
         }
 
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
-        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) && v is int ? (int)v : 0; }
 
         public void SetBool(string name, bool value)
         {
@@ -46,9 +43,6 @@ namespace UnityEngine
             parameters[name] = true;
             Fire(name);
         }
-
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
 
         /// <summary>The parameters that are true now (for the host's inspect).</summary>
         public IEnumerable<string> TrueParameters { get { return parameters.Where(p => p.Value is bool && (bool)p.Value).Select(p => p.Key); } }
@@ -137,7 +131,6 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-        readonly Dictionary<int, Color> colors = new Dictionary<int, Color>();
 
         public Shader shader;
         public Color color = Color.white;
@@ -149,15 +142,11 @@ namespace UnityEngine
             color = source.color;
             name = source.name;
             floats = new Dictionary<int, float>(source.floats);
-            colors = new Dictionary<int, Color>(source.colors);
         }
 
-        public void SetFloat(string name, float value) { floats[Shader.PropertyToID(name)] = value; }
         public void SetFloat(int id, float value) { floats[id] = value; }
         public float GetFloat(string name) { return GetFloat(Shader.PropertyToID(name)); }
         public float GetFloat(int id) { float v; return floats.TryGetValue(id, out v) ? v : 0f; }
-        public void SetColor(string name, Color value) { if (name == "_Color") color = value; colors[Shader.PropertyToID(name)] = value; }
-        public Color GetColor(string name) { Color c; return name == "_Color" ? color : colors.TryGetValue(Shader.PropertyToID(name), out c) ? c : Color.black; }
     }
 
     public class Renderer : Component
@@ -180,9 +169,6 @@ namespace UnityEngine
             set { sharedMaterial = value; ownMaterial = true; }
         }
         bool ownMaterial;
-
-        public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -190,7 +176,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[2];
-        public Color startColor = Color.white, endColor = Color.white;
 
         public int positionCount
         {
@@ -208,7 +193,6 @@ namespace UnityEngine
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = true; }
         public void Stop() { playing = false; }
-        public void Clear() { }
     }
 
     public class Light : Behaviour
@@ -224,43 +208,23 @@ namespace UnityEngine
 
     public static class ScreenCapture
     {
+        // A 1x1 white RGB PNG: signature, IHDR, IDAT, IEND.
+        static readonly byte[] blank =
+        {
+            137, 80, 78, 71, 13, 10, 26, 10,
+            0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 1, 0, 0, 0, 1, 8, 2, 0, 0, 0, 144, 119, 83, 222,
+            0, 0, 0, 12, 73, 68, 65, 84, 120, 218, 99, 248, 255, 255, 63, 0, 5, 254, 2, 254, 51, 18, 149, 20,
+            0, 0, 0, 0, 73, 69, 78, 68, 174, 66, 96, 130
+        };
+
         /// <summary>Writes a blank 1x1 white PNG at the path: there is no renderer.</summary>
         public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
 
         public static void CaptureScreenshot(string filename, int superSize)
         {
-            byte[] raw = { 0, 255, 255, 255 };
-            MemoryStream z = new MemoryStream();
-            using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Optimal, true)) zs.Write(raw, 0, raw.Length);
-            MemoryStream png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-            Chunk(png, "IHDR", new byte[] { 0, 0, 0, 1, 0, 0, 0, 1, 8, 2, 0, 0, 0 });
-            Chunk(png, "IDAT", z.ToArray());
-            Chunk(png, "IEND", new byte[0]);
-            string dir = Path.GetDirectoryName(Path.GetFullPath(filename));
-            Directory.CreateDirectory(dir);
-            File.WriteAllBytes(filename, png.ToArray());
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(filename)));
+            File.WriteAllBytes(filename, blank);
             Debug.Log("Screenshot written: " + filename);
-        }
-
-        static void Chunk(Stream s, string type, byte[] data)
-        {
-            byte[] t = System.Text.Encoding.ASCII.GetBytes(type);
-            Big(s, (uint)data.Length);
-            s.Write(t, 0, 4);
-            s.Write(data, 0, data.Length);
-            uint crc = 0xFFFFFFFF;
-            foreach (byte b in t.Concat(data))
-            {
-                crc ^= b;
-                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-            }
-            Big(s, crc ^ 0xFFFFFFFF);
-        }
-
-        static void Big(Stream s, uint v)
-        {
-            s.WriteByte((byte)(v >> 24)); s.WriteByte((byte)(v >> 16)); s.WriteByte((byte)(v >> 8)); s.WriteByte((byte)v);
         }
     }
 }
