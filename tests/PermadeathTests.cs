@@ -24,6 +24,14 @@ public class PermadeathTests
         return moves.Split(' ').SelectMany(m => new[] { "swipe " + (m == "+z" || m == "+x" ? "120" : "-120") + " " + (m == "+z" || m == "-x" ? "120" : "-120"), "wait 0.5" }).ToArray();
     }
 
+    /// <summary>From the splash to stage pad 1, the mode switched.</summary>
+    static void ToPadOne(Session s)
+    {
+        s.Run("tap", "wait 3");
+        s.Run(Walk("+z +z +z +z -x -x -x +z +z"));
+        s.Run("wait 1");
+    }
+
     static int Saved(string key) { return Game.Get().GetIntegerForKey(key); }
 
     [Fact]
@@ -78,9 +86,7 @@ public class PermadeathTests
     {
         using (Session s = Boot(190))
         {
-            s.Run("tap", "wait 3");
-            s.Run(Walk("+z +z +z +z -x -x -x +z +z"));
-            s.Run("wait 1");
+            ToPadOne(s);
             int[] order = Game.Get().GetStringForKey("pe_de_ga_le_1").Split('s').Select(int.Parse).ToArray();
             string shown = s.Run("click StartButton", "wait 4", "screen");
             Assert.Contains("== Level_" + order[0].ToString("00"), shown);
@@ -131,9 +137,8 @@ public class PermadeathTests
     {
         using (Session s = Boot(190))
         {
-            s.Run("tap", "wait 3");
-            s.Run(Walk("+z +z +z +z -x -x -x +z +z"));
-            s.Run("wait 1", "click StartButton", "wait 4", "swipe 120 120", "wait 4");
+            ToPadOne(s);
+            s.Run("click StartButton", "wait 4", "swipe 120 120", "wait 4");
             string order = Game.Get().GetStringForKey("pe_de_ga_le_1");
             s.Run(Walk("+x -x -z"));
             string shown = s.Run("wait 6", "screen");
