@@ -123,7 +123,7 @@ namespace Example
             gen.BluePrefab = FieldPrefab("Blue", 'U', "Untagged").transform.root.gameObject;
             gen.TargetPrefab = FieldPrefab("Target", 'F', "Untagged").transform.root.gameObject;
             gen.StartPrefab = Host.Prefab("Start");
-            Kit.Obj("StartMarker", gen.StartPrefab.transform, Vector3.up).AddComponent<BoardLetter>().letter = 'S';
+            Kit.Obj("StartMarker", gen.StartPrefab.transform, Vector3.zero).AddComponent<BoardLetter>().letter = 'S';
             Kit.Obj("Main Camera", null, new Vector3(-3, 10, -2), "MainCamera").AddComponent<Camera>();
         }
 

@@ -44,7 +44,7 @@ public class CubeDestroyerControl : Cube
         player = _player;
 
         Quaternion rotation = transform.parent.rotation;
-        rotation.y = 0;
+        rotation = Quaternion.Euler(rotation.eulerAngles.x, 0, rotation.eulerAngles.z);
         transform.parent.rotation = rotation;
         // Horizontal direction from comingFrom to this cube, e.g. coming from (2,0,5) to a cube at
         // (3,0,5) gives (1,0,0).

@@ -157,7 +157,6 @@ public class EnemySpawner : MonoBehaviour
                 stageCounter = 10;
                 StartCoroutine(UpdateShip(oldShipParts[stage - 2], false));
                 StartCoroutine(UpdateShip(newShipParts[stage - 2], true));
-                cutscene = false;
                 break;
             case 3:
                 stageCounter = 10;
@@ -173,18 +172,23 @@ public class EnemySpawner : MonoBehaviour
                 break;
             case 6:
                 stageCounter = 10;
+                cutscene = false;
                 break;
             case 7:
                 stageCounter = 10;
+                cutscene = false;
                 break;
             case 8:
                 stageCounter = 10;
+                cutscene = false;
                 break;
             case 9:
                 stageCounter = 10;
+                cutscene = false;
                 break;
             case 10:
                 stageCounter = 10;
+                cutscene = false;
                 break;
             case 11:
                 break;

@@ -30,7 +30,7 @@ public class InvadersLaserCube : Cube
         player = _player;
 
         Quaternion rot = transform.parent.rotation;
-        rot.y = 0;
+        rot = Quaternion.Euler(rot.eulerAngles.x, 0, rot.eulerAngles.z);
         transform.parent.rotation = rot;
 
         Vector3 dir = new Vector3((transform.position.x - comingFrom.x), 0, (transform.position.z - comingFrom.z));

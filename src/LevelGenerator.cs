@@ -195,7 +195,7 @@ public class LevelGenerator : MonoBehaviour
         }
 
         go.transform.SetParent(LevelHolder.transform);
-        go.transform.position = new Vector3(x, 0, y);
+        go.transform.position = new Vector3(x, type == CubeType.START ? 1 : 0, y);
     }
 }
 

@@ -27,6 +27,7 @@ public class Tutorial : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (Input.GetMouseButtonDown (0)) {
+			StopAllCoroutines ();
 			StartCoroutine (AnimateFade (Holder.alpha, 0.0f, 0.3f, 0.0f));
 		}
 

@@ -22,6 +22,8 @@ public class ExtrasTests
         using (Session s = new Session())
         {
             s.Run("load InvadersScene", "wait 2.2");
+            // a laser cube turned half round about y shoots as one that is not
+            foreach (InvadersLaserCube c in UnityEngine.Object.FindObjectsOfType<InvadersLaserCube>()) c.transform.parent.rotation = Quaternion.Euler(0, 180, 0);
             int x = 2;
             for (int kill = 1; kill <= 3; kill++)
             {
@@ -41,6 +43,7 @@ public class ExtrasTests
                 Assert.True(enemy.transform.position.z < z);
                 Assert.True(enemy.gameObject.activeSelf && enemy.transform.localScale.x < 0.5f);
                 Assert.Contains("CubeActivated (0.80), Laser (0.80)", shown);
+                Assert.Equal(1f, Quaternion.Dot(Quaternion.identity, Commands.Named("Field_" + row + "_1").transform.rotation), 3);
                 s.Run("wait 0.5", "swipe 0 -120", "wait 0.4");
                 if (kill < 3) Assert.Contains("text KillCounter: \"- 00" + kill + " -\"", s.Run("screen"));
                 Assert.False(enemy.gameObject.activeSelf);
@@ -50,6 +53,9 @@ public class ExtrasTests
             s.Run("wait 4.5");
             Assert.Equal(new Vector3(2, -3, -4), Pos("ShipPartOld"));
             Assert.Equal(new Vector3(2, 0, -3), Pos("ShipPartNew"));
+            // 40 more kills reach stage 6, where enemies still come
+            for (int kill = 0; kill < 40; kill++) s.Run("send EnemySpawner IncreaseDestroyedEnemies");
+            Assert.Contains("N", s.Run("wait 4", "screen").Split("board")[1]);
             Assert.Equal(0, Host.ExceptionCount);
         }
     }
@@ -127,6 +133,7 @@ public class ExtrasTests
             Assert.Contains("LevelGenerator: 1296 possibilities", shown);
             Assert.Contains("LevelGenerator: 30 levels generated", shown);
             Assert.Matches("board \\(x 0..3, z 0..0\\):\n  (S..F|F..S)\n", shown);
+            Assert.Equal(1f, Pos("Start(Clone)").y);                          // above the default cube
         }
     }
 
@@ -200,6 +207,7 @@ public class ExtrasTests
             Assert.DoesNotContain("@", shown);
             Assert.DoesNotContain("group GoalHint alpha 0.00", shown);
             Assert.Contains("true=Tutorial", shown);
+            Assert.Contains("group SwipeHint alpha 0.00", s.Run("load 1", "wait 0.2", "tap", "wait 2", "screen"));
         }
     }
 
