@@ -28,7 +28,7 @@ public class LevelSelectInputController : MonoBehaviour
 
     private Vector2 swipeStartPos;
 
-    private float SWIPE_TRESHHOLD = Screen.width / 80f;
+    private float SWIPE_TRESHHOLD;
 
     private float followSwipeSpeed = 1f;
 
@@ -42,6 +42,10 @@ public class LevelSelectInputController : MonoBehaviour
     private float indexerAnimationDuration = 0.2f;
 
     private RectTransform HolderTransform;
+
+    private Vector2 indexerStartPos;
+
+    private Coroutine holderMove;
 
     private int stageNumber;
 
@@ -58,6 +62,8 @@ public class LevelSelectInputController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        SWIPE_TRESHHOLD = Screen.width / 80f;
+
         HolderTransform = AllLevelButtonsHolder.GetComponent<RectTransform>();
 
         lastPlayedLevel = Game.Get().GetIntegerForKey(Game.LAST_PLAYED_LEVEL, 1);
@@ -82,6 +88,7 @@ public class LevelSelectInputController : MonoBehaviour
         HolderTransform.anchoredPosition = pos;
 
         Vector2 v = indexer.rectTransform.anchoredPosition;
+        indexerStartPos = v;
 
         v.x = v.x + stageNumber * 40;
 
@@ -133,7 +140,8 @@ public class LevelSelectInputController : MonoBehaviour
         
         if (Input.GetMouseButtonDown(0))
         {
-            StopAllCoroutines();
+            if (holderMove != null)
+                StopCoroutine(holderMove);
 
             OnDragStart();
         }
@@ -190,7 +198,7 @@ public class LevelSelectInputController : MonoBehaviour
 
         Vector2 toPos = new Vector2(stageNumber * -1438, HolderTransform.anchoredPosition.y) ;
 
-        Vector2 v = i;
+        Vector2 v = indexerStartPos + new Vector2(stageNumber * 40, 0);
 
         if (!stageChangeDetected)
         {
@@ -227,7 +235,7 @@ public class LevelSelectInputController : MonoBehaviour
 
         MusicManagerControl.Get().PlayWooshMenu();
      
-        StartCoroutine(AnimateMove(HolderTransform, fromPos, toPos, swipeAnimationDuration, EaseMode.EASE_OUT, 0));
+        holderMove = StartCoroutine(AnimateMove(HolderTransform, fromPos, toPos, swipeAnimationDuration, EaseMode.EASE_OUT, 0));
         StartCoroutine(AnimateMove(indexer.GetComponent<RectTransform>(), i, v, indexerAnimationDuration, EaseMode.EASE_OUT, 0));
 
         UpdateBackgroundColor(stageNumber + 1);

@@ -25,6 +25,8 @@ public class LevelSelectMenu : MonoBehaviour
 
     public Vector2 distance = new Vector2(2000f, 0f);
 
+    private bool leaving;
+
     public static LevelSelectMenu Get()
     {
         return instance;
@@ -113,6 +115,10 @@ public class LevelSelectMenu : MonoBehaviour
 
     public void LoadLevel(int LevelNumber, string LevelName)
     {  
+        if (leaving)
+            return;
+        leaving = true;
+
         CameraControl.colorOrigin = Camera.main.backgroundColor;  
 
         inputController.MoveOutAll(0.5f);

@@ -77,6 +77,14 @@ public class ScreenTests
             shown = s.Run("swipe 300 0", "wait 1", "swipe 300 0", "wait 1", "swipe 300 0", "wait 1", "screen");
             Assert.Contains("background #FFE8AB", shown);
             Assert.Contains("group Stage1 alpha 1.00", shown);
+
+            // a second swipe at once: the indexer still marks the stage shown
+            s.Run("swipe -300 0", "swipe 300 0", "wait 1");
+            Assert.Equal(-Get<RectTransform>("StageHolder").anchoredPosition.x / 1438 * 40, Get<RectTransform>("Indexer").anchoredPosition.x, 3);
+            // a press during the stage fade leaves it to end
+            shown = s.Run("load LevelSelectNew", "wait 1", "swipe -300 0", "tap", "wait 1", "screen");
+            Assert.Contains("group Stage1 alpha 0.50", shown);
+            Assert.Contains("group Stage2 alpha 1.00", shown);
         }
     }
 
