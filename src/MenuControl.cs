@@ -591,7 +591,7 @@ public class MenuControl : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape) && GameModeManager.Get().CurrentMode() == GameModeManager.GameMode.DEFAULT)
         {
             ShowLevelSelect();
         }

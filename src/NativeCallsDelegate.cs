@@ -39,8 +39,9 @@ public class NativeCallsDelegate : MonoBehaviour {
 			int newVal = int.Parse (data [1]);
 
 			// Integers only move upward: with 5 stored, an incoming 7 is saved, while an incoming
-			// 3 keeps 5 and logs a warning.
-			if (newVal >= oldVal) {
+			// 3 keeps 5 and logs a warning. A permadeath game's progress (pe_de_ga_pr) is taken as it
+			// comes, as a new game on another device sets it back to 0.
+			if (newVal >= oldVal || data [0].StartsWith ("pe_de_ga_pr")) {
 				// iCloud Sync
 				Game.Get ().SetIntegerForKey (data [0], newVal);
 				Game.Get().flush();

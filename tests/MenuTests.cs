@@ -47,11 +47,14 @@ public class MenuTests
             s.Run("send NativeCallsDelegate KeyValueChangeFromICloud st_fo_le5;1",
                   "send NativeCallsDelegate KeyValueChangeFromICloud se_sh_fo;False",
                   "send NativeCallsDelegate KeyValueChangeFromICloud pe_de_ga_le_1;",
-                  "send NativeCallsDelegate KeyValueChangeFromICloud pe_de_ga_le_2;3,4");
+                  "send NativeCallsDelegate KeyValueChangeFromICloud pe_de_ga_le_2;3,4",
+                  "send NativeCallsDelegate KeyValueChangeFromICloud pe_de_ga_pr_2;5",
+                  "send NativeCallsDelegate KeyValueChangeFromICloud pe_de_ga_pr_2;0");   // a new game elsewhere
             Assert.Equal(2, Game.Get().GetIntegerForKey(Game.STARS_FOR_LEVEL + 5));
             Assert.False(Game.Get().GetBoolForKey(Game.SECRET_SHARE_FOUND));
             Assert.Equal("", Game.Get().GetStringForKey("pe_de_ga_le_1"));
             Assert.Equal("3,4", Game.Get().GetStringForKey("pe_de_ga_le_2"));
+            Assert.Equal(0, Game.Get().GetIntegerForKey("pe_de_ga_pr_2", 9));
 
             Game.Get().PushToCloud(Game.LAST_PLAYED_LEVEL, 7);
             Assert.Contains("las_pla_lev;7", File.ReadAllText(cloud));

@@ -96,6 +96,7 @@ public class PermadeathTests
             Assert.DoesNotContain("ReloadButton", shown);
             Assert.DoesNotContain("button LevelSelectButton", shown);
             Assert.Contains("  F.\n  @#\n  E.\n", shown);
+            Assert.Contains("== Level_" + order[0].ToString("00"), s.Run("key Escape", "wait 2", "screen"));  // no level select in a run
 
             shown = s.Run("swipe 120 120", "wait 4", "screen");
             Assert.Contains("== Level_" + order[1].ToString("00"), shown);
