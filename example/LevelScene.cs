@@ -67,7 +67,7 @@ namespace Example
             {
                 Transform pivot = p.Key.transform.parent;
                 if (p.Value == 'M') pivot.gameObject.AddComponent<DefaultUndo>();
-                else if (p.Value == 'B') p.Key.AddComponent<BrokenCubeUndo>();
+                else if (p.Value == 'B') pivot.gameObject.AddComponent<BrokenCubeUndo>();
                 else if (p.Value == 'W')
                     foreach (Transform other in container)
                         if (Vector3.Distance(other.position, pivot.position) == 1f && other.GetComponent<DefaultUndo>() == null)

@@ -18,7 +18,7 @@ public class BrokenCubeShattered : MonoBehaviour
             // Random.Range with int arguments excludes the maximum, so strength is a whole number
             // from 10 to 19.
             float strength = Random.Range(10, 20);
-            Vector3 dir = (transform.position - child.position).normalized;
+            Vector3 dir = (child.position - transform.position).normalized;
             child.GetComponent<Rigidbody>().AddForce( dir *strength, ForceMode.Impulse);
         }
     }

@@ -24,7 +24,7 @@ public class BrokenCubeUndo : MonoBehaviour {
 	public void SaveCurrentStep() {
 		// The child renderer's enabled flag is stored as halfBroken and the child object's active
 		// state as fullBroken. PerformUndoStep restores them with the same pairing.
-		savedSteps.Insert (0, new UndoStepBrokenCube (transform.position, transform.rotation, GetComponentInChildren<Renderer>().enabled, GetComponentInChildren<Transform>().gameObject.activeSelf));
+		savedSteps.Insert (0, new UndoStepBrokenCube (transform.position, transform.rotation, GetComponentInChildren<Renderer>(true).enabled, transform.GetChild(0).gameObject.activeSelf));
 	}
 
 	public void PerformUndoStep() {
@@ -35,8 +35,8 @@ public class BrokenCubeUndo : MonoBehaviour {
 
 		transform.position = step.position;
 		transform.rotation = step.rotation;
-		GetComponentInChildren<Transform> ().gameObject.SetActive (step.fullBroken);
-		GetComponentInChildren<Renderer> ().enabled = step.halfBroken;
+		transform.GetChild (0).gameObject.SetActive (step.fullBroken);
+		GetComponentInChildren<Renderer> (true).enabled = step.halfBroken;
 	}
 
 	void OnDisable() {

@@ -1,3 +1,4 @@
+using Example;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,15 @@ public class UndoTests
             Assert.Contains("#@#WF", s.Run("screen"));
             s.Run("swipe 120 -120", "wait 0.5");
             Assert.Equal(new Vector3(2, 0.9f, 0), PlayerAt());
+        }
+        using (Session s = new Session("level 1 9 9 Yellow\nSB##\n"))
+        {
+            s.Run("load 1", "wait 1.5", "swipe 120 -120", "wait 0.5", "swipe 120 -120", "wait 0.5");
+            Assert.Contains("#.@#", s.Run("screen"));                         // the broken cube shattered
+            s.Run("click UndoButton", "wait 0.5");
+            Assert.False(Commands.Named("Cube_1_0").GetComponent<Renderer>().enabled);
+            Assert.Contains("@B##", s.Run("click UndoButton", "wait 0.5", "screen"));
+            Assert.True(Commands.Named("Cube_1_0").GetComponent<Renderer>().enabled);
         }
     }
 
