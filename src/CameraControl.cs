@@ -145,6 +145,8 @@ public class CameraControl : MonoBehaviour
                 yield return null;
                 t += Time.deltaTime / inTime;
             }
+
+            tran.localPosition = toPos;
         }
     }
 

@@ -148,7 +148,7 @@ public class PortalControl : Cube
                   + Vector3.up * player.transform.parent.position.y
                   + offset;
 
-        toPos = fromPos;
+        toPos = player.transform.parent.position;
 
 
         MusicManagerControl.Get().PlayPortalEnter(false);

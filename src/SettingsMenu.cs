@@ -48,7 +48,7 @@ public class SettingsMenu : MonoBehaviour
     Color c = BackButton.transform.GetChild(0).GetComponent<Image>().color;
     c.a = 0;
     BackButton.transform.GetChild(0).GetComponent<Image>().color = c;
-    TitleImage.color = c;
+    TitleImage.color = new Color(TitleImage.color.r, TitleImage.color.g, TitleImage.color.b, 0);
     StartCoroutine(AnimateFade(BackButton.transform.GetChild(0).GetComponent<Image>(), 1f, 0.5f, 0f));
     StartCoroutine(AnimateFade(TitleImage, 1f, 0.5f, 0f));
 

@@ -110,7 +110,7 @@ public class TouchControl : MonoBehaviour {
                         transform.parent.rotation = Quaternion.AngleAxis(0, Vector3.up);                        
                         Move(new Vector2(-1, 0));
                     }//right
-                    else if (touchDirNorm.x >= 0.6f)
+                    else if (touchDirNorm.x >= 0.4f)
                     {                        
                         transform.parent.rotation = Quaternion.AngleAxis(180, Vector3.up);                        
                         Move(new Vector2(1, 0));
