@@ -47,7 +47,7 @@ public class EnemySpawner : MonoBehaviour
         pooledEffects = new Queue<GameObject>();
         for (int i = 0; i < maxEffectCount; i++)
         {
-            GameObject effect = Instantiate(EffectPrefab) as GameObject;
+            GameObject effect = Instantiate(EffectPrefab);
             effect.SetActive(false);
             effect.transform.parent = transform;
             pooledEffects.Enqueue(effect);
@@ -57,7 +57,7 @@ public class EnemySpawner : MonoBehaviour
         pooledEnemies = new Queue<GameObject>();
         for (int i = 0; i < maxEnemyCount; i++)
         {
-            GameObject enemy = Instantiate(EnemyPrefab) as GameObject;
+            GameObject enemy = Instantiate(EnemyPrefab);
             enemy.SetActive(false);
             enemy.transform.parent = transform;
             pooledEnemies.Enqueue(enemy);

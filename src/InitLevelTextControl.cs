@@ -12,17 +12,17 @@ public class InitLevelTextControl : MonoBehaviour
         switch (GameModeManager.Get().CurrentMode())
         {
             case GameModeManager.GameMode.DEFAULT:
-                base.gameObject.GetComponent<Text>().text = "-  " +
+                gameObject.GetComponent<Text>().text = "-  " +
                     SceneManager.GetActiveScene().buildIndex + "  -";
-                base.gameObject.GetComponent<Text>().color = defaultColor;
+                gameObject.GetComponent<Text>().color = defaultColor;
                 break;
             case GameModeManager.GameMode.PERMADEATH:
                 int levelCountOverall = PermaDeathManager.Get().LevelCount(
                     PermaDeathManager.Get().CurrentStage());
                 int levelCurrent = PermaDeathManager.Get().GetCurrentIndex();
-                base.gameObject.GetComponent<Text>().text = levelCurrent.ToString("00") + 
+                gameObject.GetComponent<Text>().text = levelCurrent.ToString("00") + 
                     " / " + levelCountOverall.ToString("00"); 
-                base.gameObject.GetComponent<Text>().color = hardcoreColor;
+                gameObject.GetComponent<Text>().color = hardcoreColor;
                 break;
             default:
                 break;

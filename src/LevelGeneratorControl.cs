@@ -310,7 +310,7 @@ public class LevelGeneratorControl : MonoBehaviour {
         {
             Tile tile = endPoint;
 
-            GameObject cube = Instantiate(cubeFinal) as GameObject;
+            GameObject cube = Instantiate(cubeFinal);
             cube.transform.position = new Vector3(tile.x, 0, tile.y);
             tile = tile.prev;
 
@@ -319,12 +319,12 @@ public class LevelGeneratorControl : MonoBehaviour {
                 int rnd = Random.Range(0, 2);
                 if (rnd == 0)
                 {
-                    GameObject greenCube = Instantiate(cubeGreen) as GameObject;
+                    GameObject greenCube = Instantiate(cubeGreen);
                     greenCube.transform.position = new Vector3(tile.x, 0, tile.y);
                 }
                 else
                 {
-                    GameObject greenCube = Instantiate(cubeGreen_2) as GameObject;
+                    GameObject greenCube = Instantiate(cubeGreen_2);
                     greenCube.transform.position = new Vector3(tile.x, 0, tile.y);
                 }
                 tile = tile.prev;

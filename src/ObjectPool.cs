@@ -26,7 +26,7 @@ public class ObjectPool : MonoBehaviour
         {
             for (int i = 0; i<item.amountToPool; i++)
             {
-                GameObject obj = Instantiate(item.objectToPool) as GameObject;
+                GameObject obj = Instantiate(item.objectToPool);
                 obj.SetActive(false);
                 pooledObjects.Add(obj);
             }
