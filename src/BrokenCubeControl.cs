@@ -24,7 +24,7 @@ public class BrokenCubeControl : Cube
     public override bool activate(GameObject player, Vector3 comingFrom)
     {
         MusicManagerControl.Get().PlayBrokenTrigger();
-        MusicManagerControl.Get().GetCubeActivated();
+        MusicManagerControl.Get().PlayCubeActivated();
         GetComponent<Renderer>().enabled = false;
         return true;
     }

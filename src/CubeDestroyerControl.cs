@@ -38,7 +38,7 @@ public class CubeDestroyerControl : Cube
 
     public override bool activate(GameObject _player, Vector3 comingFrom)
     {
-        MusicManagerControl.Get().GetCubeActivated();
+        MusicManagerControl.Get().PlayCubeActivated();
         TriggerAnimation("Activate", true);
 
         player = _player;
@@ -111,7 +111,7 @@ public class CubeDestroyerControl : Cube
 
     void ActivateLaser()
     {
-        MusicManagerControl.Get().GetLaser();
+        MusicManagerControl.Get().PlayLaser();
         LaserLightEffect.enabled = true;
         LaserImpactEmitter.Play();
         LaserOutput.GetComponent<Renderer>().enabled = true;

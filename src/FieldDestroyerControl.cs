@@ -6,7 +6,7 @@ public class FieldDestroyerControl : Cube
 {
     public override bool activate(GameObject player, Vector3 comingFrom)
     {
-        MusicManagerControl.Get().GetCubeActivated();
+        MusicManagerControl.Get().PlayCubeActivated();
         TriggerAnimation("Activate", true);
 
         // compute offset
@@ -28,7 +28,7 @@ public class FieldDestroyerControl : Cube
         if (Physics.Raycast(from, direction, out checkHit, 1, layerMask))
         {
             // Activate random sound
-            MusicManagerControl.Get().GetFloorDestroyer();
+            MusicManagerControl.Get().PlayFloorDestroyer();
             string tagToSearch = checkHit.collider.tag;
             Renderer rd = checkHit.collider.gameObject.GetComponent<Renderer>();
             //...not directly on the object, so search in children

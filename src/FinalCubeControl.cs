@@ -18,7 +18,7 @@ public class FinalCubeControl : Cube
     public override bool activate(GameObject _player, Vector3 comingFrom)
     {
         MusicManagerControl.Get().PlayFinal();
-        MusicManagerControl.Get().GetCubeActivated();
+        MusicManagerControl.Get().PlayCubeActivated();
         TriggerAnimation("Activate", true);
         player = _player;
         Invoke("moveOut", 1.25f);

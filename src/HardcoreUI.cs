@@ -107,7 +107,7 @@ public class HardcoreUI : MonoBehaviour
     {
       FinishedStageEffect.SetActive(false);
       FinishedStageEffect.SetActive(true);
-      MusicManagerControl.Get().GetStar(1);
+      MusicManagerControl.Get().PlayStar(1);
     }
   }
 }

@@ -25,7 +25,7 @@ public class InvadersLaserCube : Cube
 
     public override bool activate(GameObject _player, Vector3 comingFrom)
     {
-        MusicManagerControl.Get().GetCubeActivated();
+        MusicManagerControl.Get().PlayCubeActivated();
         TriggerAnimation("Activate", true);
         player = _player;
 
@@ -86,7 +86,7 @@ public class InvadersLaserCube : Cube
 
     private void ActivateLaser()
     {
-        MusicManagerControl.Get().GetLaser();
+        MusicManagerControl.Get().PlayLaser();
         LaserLightEffect.enabled = true;
         LaserImpactEmitter.Play();
         LaserOutput.GetComponent<Renderer>().enabled = true;

@@ -413,7 +413,7 @@ public class MenuControl : MonoBehaviour
                 ParticleSystem p = emit.GetComponentInChildren<ParticleSystem>();
                 p.Play();
 
-                MusicManagerControl.Get().GetFloorDestroyer();
+                MusicManagerControl.Get().PlayFloorDestroyer();
             }
 
             Destroy(player);
@@ -435,7 +435,7 @@ public class MenuControl : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
 
-        MusicManagerControl.Get().GetStar(i);
+        MusicManagerControl.Get().PlayStar(i);
     }
 
     // Set the number of steps-text

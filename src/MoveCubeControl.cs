@@ -4,7 +4,7 @@ public class MoveCubeControl : Cube
 {
     public override bool activate(GameObject player, Vector3 comingFrom)
     {
-        MusicManagerControl.Get().GetCubeActivated();
+        MusicManagerControl.Get().PlayCubeActivated();
         TriggerAnimation("Activate", true);
 
         // compute offset

@@ -256,7 +256,7 @@ public class MusicManagerControl : MonoBehaviour
         }
     }
 
-    public void GetCubeActivated()
+    public void PlayCubeActivated()
     {
         if (Game.Get().GetBoolForKey(Game.SOUND, true))
         {
@@ -274,7 +274,7 @@ public class MusicManagerControl : MonoBehaviour
         }
     }
 
-    public void GetFloorDestroyer()
+    public void PlayFloorDestroyer()
     {
         if (Game.Get().GetBoolForKey(Game.SOUND, true))
         {
@@ -283,7 +283,7 @@ public class MusicManagerControl : MonoBehaviour
         }
     }
 
-    public void GetLaser()
+    public void PlayLaser()
     {
         if (Game.Get().GetBoolForKey(Game.SOUND, true))
         {
@@ -292,7 +292,7 @@ public class MusicManagerControl : MonoBehaviour
         }
     }
 
-    public void GetTrampolin()
+    public void PlayTrampolin()
     {
         if (Game.Get().GetBoolForKey(Game.SOUND, true))
         {
@@ -301,7 +301,7 @@ public class MusicManagerControl : MonoBehaviour
         }
     }
 
-    public void GetTrampolinShort()
+    public void PlayTrampolinShort()
     {
         if (Game.Get().GetBoolForKey(Game.SOUND, true))
         {
@@ -417,7 +417,7 @@ public class MusicManagerControl : MonoBehaviour
         PlayEffect(Button);
     }
 
-    public void GetStar(int i)
+    public void PlayStar(int i)
     {
         if (Game.Get().GetBoolForKey(Game.SOUND, true))
         {

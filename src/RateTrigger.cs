@@ -17,7 +17,7 @@ public class RateTrigger : MonoBehaviour {
         if (other.tag == "Player")
         {
             //play sound
-            MusicManagerControl.Get().GetCubeActivated();
+            MusicManagerControl.Get().PlayCubeActivated();
 
             if (Holder.alpha == 0)
             {

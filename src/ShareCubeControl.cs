@@ -11,7 +11,7 @@ public class ShareCubeControl : MonoBehaviour {
   }
 
   public void activate() {
-    MusicManagerControl.Get().GetCubeActivated();
+    MusicManagerControl.Get().PlayCubeActivated();
     MusicManagerControl.Get().PlayFinal();
     emitter.SetActive(true);
     Holder.blocksRaycasts = true;

@@ -22,7 +22,7 @@ public class SwitcherControl : Cube
 
     public override bool activate(GameObject player, Vector3 comingFrom)
     {
-        MusicManagerControl.Get().GetCubeActivated();
+        MusicManagerControl.Get().PlayCubeActivated();
         TriggerAnimation("Activate", true);
 
         // compute offset

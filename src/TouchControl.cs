@@ -220,21 +220,21 @@ public class TouchControl : MonoBehaviour {
             if (other.tag == "RegularField")
             {   
                 gameObject.GetComponent<Animator>().SetBool("TrampolinJump", true);
-                MusicManagerControl.Get().GetTrampolinShort();
+                MusicManagerControl.Get().PlayTrampolinShort();
             }else if (other.tag == "Trampolin")
             {               
                 gameObject.GetComponent <Animator>().SetBool("TrampolinJumpToTrampolin", true);
-                MusicManagerControl.Get().GetTrampolin();
+                MusicManagerControl.Get().PlayTrampolin();
 
             }else {
                 //trampolin to holes or enemies 
                 gameObject.GetComponent<Animator>().SetBool("TrampolinJumpToSpecial", true);
-                MusicManagerControl.Get().GetTrampolin();
+                MusicManagerControl.Get().PlayTrampolin();
             }
         }else
         {   //trampolin to abyss
             gameObject.GetComponent<Animator>().SetBool("TrampolinJumpToDeath", true);
-            MusicManagerControl.Get().GetTrampolinShort();
+            MusicManagerControl.Get().PlayTrampolinShort();
         }
 
         DeactivateCube(lastCube);

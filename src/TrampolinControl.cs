@@ -6,8 +6,8 @@ public class TrampolinControl : Cube
 
     public override bool activate(GameObject player, Vector3 comingFrom)
     {
-        MusicManagerControl.Get().GetCubeActivated();
-        MusicManagerControl.Get().GetTrampolin();
+        MusicManagerControl.Get().PlayCubeActivated();
+        MusicManagerControl.Get().PlayTrampolin();
 
         // compute offset
         Vector3 offset = new Vector3(transform.position.x - comingFrom.x, 0f, transform.position.z - comingFrom.z);

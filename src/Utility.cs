@@ -100,9 +100,9 @@ public class Utility {
 		// one-item arrays come back unchanged.
 		for (int i = 0; i < array.Length - 1; i++) {
 			int rnd = Random.Range(i, array.Length);
-			T tempGO = array[rnd];
+			T temp = array[rnd];
 			array[rnd] = array[i];
-			array[i] = tempGO;
+			array[i] = temp;
 		}
 		// The same array instance is returned, already shuffled.
 		return array;

@@ -21,7 +21,7 @@ public class Wall : MonoBehaviour
                 var emitter = pooledEmitter.GetComponentInChildren<ParticleSystem>();
                 emitter.Play();
 
-                MusicManagerControl.Get().GetFloorDestroyer();
+                MusicManagerControl.Get().PlayFloorDestroyer();
             }
 
 
