@@ -29,7 +29,7 @@ public class AllLevelButtons : MonoBehaviour
                 Transform level = stage.GetChild(lv);
 
                 LevelButton lb = level.GetComponent<LevelButton>();
-                int levelIndex = lv + 1 + st * 10;
+                int levelIndex = lv + 1 + st * LevelCountPerStage;
                 lb.SetLevelNumber(levelIndex);
 
                 int gatheredStars = Game.Get().GetIntegerForKey(Game.STARS_FOR_LEVEL + string.Empty + levelIndex, 0);

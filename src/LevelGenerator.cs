@@ -84,7 +84,7 @@ public class LevelGenerator : MonoBehaviour
             for (int x = 0; x < levelSize.x; ++x)
             {
                 s += " " + newLevel[x, y];
-                if (newLevel[x, y] == 0)
+                if (newLevel[x, y] == CubeType.EMPTY)
                     continue;
 
                 CreateGameObject(newLevel[x, y], x, y);
